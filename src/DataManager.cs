@@ -1,4 +1,3 @@
-using GooglePlayGames;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;

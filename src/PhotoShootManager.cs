@@ -1,7 +1,4 @@
-using CapturedData;
 using CaptureAndSaveLib;
-using DavidJalbert;
-using Purchasing;
 using System.Collections.Generic;
 using System.IO;
 using UnityEngine;
@@ -432,7 +429,7 @@ public class PhotoShootManager : MonoBehaviour
         PlayerPrefs.SetInt("TutorialNails", 0);
         PlayerPrefs.SetInt("TutorialRing", 0);
 
-        DavidJalbert.BannerControl.HideBannerAd();
+        BannerControl.HideBannerAd();
         LoadSceneManager.instance.LoadScene((int)Shops.HairSalon, true);
 
     }

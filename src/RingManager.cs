@@ -1,6 +1,4 @@
 using CaptureAndSaveLib;
-using DavidJalbert;
-using Purchasing;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -255,7 +253,7 @@ public class RingManager : MonoBehaviour
 
     IEnumerator AnimateReset()
     {
-        DavidJalbert.BannerControl.HideBannerAd();
+        BannerControl.HideBannerAd();
         TranzitieScript.ToggleBlackFadeTranzition(true);
         yield return new WaitForSeconds(1);
         LoadScene(true);

@@ -2,7 +2,6 @@ using CustomIAP;
 using System;
 using UnityEngine;
 using UnityEngine.EventSystems;
-using UnityEngine.Rendering;
 using UnityEngine.UI;
 
 /// <summary>
@@ -32,7 +31,7 @@ public class RingSecondaryDelegate : MonoBehaviour, IPointerDownHandler
             return;
         if (IAPDataManager.instance.GetStatus(ButtonIndex, RingManager.MainIndex - 1))
         {
-            if (LockType == IAPDataManager.LockTypes.Ad)
+            if (LockType == IAPDataManager.LockTypes.Rewarded)
             {
                 ItemToUnlock.instance.SaveItemToUnlock(ButtonIndex, LockImage, RingManager.MainIndex - 1, -1);
                 UnlockItemPanelManager.instance.TurnOnPanel(UnlockItemPanelManager.PanelTypes.ItemWithImage, ButtonImage.sprite);
@@ -146,7 +145,7 @@ public class RingSecondaryDelegate : MonoBehaviour, IPointerDownHandler
             return;
         if (IAPDataManager.instance.GetStatus(ButtonIndex, RingManager.MainIndex - 1))
         {
-            if (LockType == IAPDataManager.LockTypes.Ad)
+            if (LockType == IAPDataManager.LockTypes.Rewarded)
             {
                 ItemToUnlock.instance.SaveItemToUnlock(ButtonIndex, LockImage, RingManager.MainIndex - 1, -1);
                 UnlockItemPanelManager.instance.TurnOnPanel(UnlockItemPanelManager.PanelTypes.ItemWithImage, ButtonImage.sprite);

@@ -58,7 +58,7 @@ public class SecondaryBtnDelegate : MonoBehaviour, IPointerDownHandler
     }
 
     /// <summary>
-    /// Locked items open the unlock panel (Advert) or the shop (InApp) and return before any
+    /// Locked items open the unlock panel (Rewarded) or the shop (InApp) and return before any
     /// selection changes. A locked item with any other lock type falls through and is applied.
     /// </summary>
     public void SecondaryButtonFunction()
@@ -72,7 +72,7 @@ public class SecondaryBtnDelegate : MonoBehaviour, IPointerDownHandler
             {
                 if (IAPDataManager.instance.GetStatus(ButtonIndex + 1, ButtonsDetails.instance.CurrentCategoryIndex, 1))
                 {
-                    if (LockType == IAPDataManager.LockTypes.Advert)
+                    if (LockType == IAPDataManager.LockTypes.Rewarded)
                     {
                         ItemToUnlock.instance.SaveItemToUnlock(ButtonIndex + 1, LockImage, ButtonsDetails.instance.CurrentCategoryIndex, 2);
                         CustomIAP.UnlockItemPanelManager.instance.TurnOnPanel(CustomIAP.UnlockItemPanelManager.PanelTypes.ItemWithImage, Image.sprite);
@@ -109,7 +109,7 @@ public class SecondaryBtnDelegate : MonoBehaviour, IPointerDownHandler
             {
                 if (IAPDataManager.instance.GetStatus(ButtonIndex + 1, ButtonsDetails.instance.CurrentCategoryIndex, -1))
                 {
-                    if (LockType == IAPDataManager.LockTypes.Advert)
+                    if (LockType == IAPDataManager.LockTypes.Rewarded)
                     {
                         ItemToUnlock.instance.SaveItemToUnlock(ButtonIndex + 1, LockImage, ButtonsDetails.instance.CurrentCategoryIndex, -1);
                         CustomIAP.UnlockItemPanelManager.instance.TurnOnPanel(CustomIAP.UnlockItemPanelManager.PanelTypes.ItemWithImage, Image.sprite);
@@ -180,7 +180,7 @@ public class SecondaryBtnDelegate : MonoBehaviour, IPointerDownHandler
                 return;
             if (IAPDataManager.instance.GetStatus(ButtonIndex + 1, ButtonsDetails.instance.CurrentCategoryIndex, -1))
             {
-                if (LockType == IAPDataManager.LockTypes.Advert)
+                if (LockType == IAPDataManager.LockTypes.Rewarded)
                 {
                     ItemToUnlock.instance.SaveItemToUnlock(ButtonIndex + 1, LockImage, ButtonsDetails.instance.CurrentCategoryIndex, -1);
                     CustomIAP.UnlockItemPanelManager.instance.TurnOnPanel(CustomIAP.UnlockItemPanelManager.PanelTypes.ItemWithImage, Image.sprite);
@@ -231,7 +231,7 @@ public class SecondaryBtnDelegate : MonoBehaviour, IPointerDownHandler
             return;
         if (IAPDataManager.instance.GetStatus(ButtonIndex + 1, ButtonsDetails.instance.CurrentCategoryIndex, -1))
         {
-            if (LockType == IAPDataManager.LockTypes.Advert)
+            if (LockType == IAPDataManager.LockTypes.Rewarded)
             {
                 ItemToUnlock.instance.SaveItemToUnlock(ButtonIndex + 1, LockImage, ButtonsDetails.instance.CurrentCategoryIndex, -1);
                 CustomIAP.UnlockItemPanelManager.instance.TurnOnPanel(CustomIAP.UnlockItemPanelManager.PanelTypes.ItemWithImage, Image.sprite);

@@ -33,7 +33,7 @@ public class SecondaryButtonsDelegateDressup : MonoBehaviour
             GameManager.instance.Clicks++;
             if (IAPDataManager.instance.GetStatus(ButtonIndex + 1, MainButtonControllerDressup.CurrentMainIndex - 1, -1))
             {
-                if (LockType == IAPDataManager.LockTypes.Advert)
+                if (LockType == IAPDataManager.LockTypes.Rewarded)
                 {
                     ItemToUnlock.instance.SaveItemToUnlock(ButtonIndex + 1, LockImage, MainButtonControllerDressup.CurrentMainIndex - 1, -1);
                     CustomIAP.UnlockItemPanelManager.instance.TurnOnPanel(CustomIAP.UnlockItemPanelManager.PanelTypes.ItemWithImage, ButtonImage.sprite);

@@ -278,7 +278,7 @@ namespace CustomIAP {
             yield return new WaitForEndOfFrame();
             yield return new WaitForEndOfFrame();
 
-            while (RewardedControl.RewardState == RewardedControl.RewardedVideoStates.Started || RewardedControl.RewardState == RewardedControl.RewardedVideoStates.Closed) {
+            while (RewardedControl.RewardState == RewardedControl.RewardedVideoStates.Watching || RewardedControl.RewardState == RewardedControl.RewardedVideoStates.Closed) {
                 yield return null;
             }
             TranzitieScript.MoveBlackInterstitial(false);

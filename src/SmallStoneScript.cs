@@ -1,0 +1,9 @@
+using UnityEngine;
+
+/// <summary>
+/// A small stone placed on the ring.
+/// </summary>
+public class SmallStoneScript : MonoBehaviour
+{
+    public int index;
+}

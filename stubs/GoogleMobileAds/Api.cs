@@ -1,0 +1,141 @@
+// Stand-in for the Google Mobile Ads SDK (GoogleMobileAds.Api), an ad service: a plain replacement that shows no
+// ads. An ad loads on the next frame unless the device is offline or there is no request; showing one reports
+// its events as the SDK would, and the start prints what a player would have seen.
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace GoogleMobileAds.Api
+{
+    public static class MobileAds
+    {
+        public static void Initialize(string appId) { }
+    }
+
+    public class AdRequest
+    {
+        public Dictionary<string, string> Extras { get; } = new Dictionary<string, string>();
+
+        public class Builder
+        {
+            readonly AdRequest request = new AdRequest();
+            public Builder AddExtra(string key, string value) { request.Extras[key] = value; return this; }
+            public AdRequest Build() => request;
+        }
+    }
+
+    public class AdSize
+    {
+        public static readonly AdSize Banner = new AdSize(320, 50);
+        public AdSize(int width, int height) { Width = width; Height = height; }
+        public int Width { get; }
+        public int Height { get; }
+    }
+
+    public enum AdPosition { Top, Bottom }
+
+    public class Reward : EventArgs
+    {
+        public string Type { get; set; }
+        public double Amount { get; set; }
+    }
+
+    public class CustomNativeTemplateAd { }
+
+    static class AdLoader
+    {
+        public static void Load(AdRequest request, Action loaded, Action<AdFailedToLoadEventArgs> failed)
+        {
+            Engine.Later(() =>
+            {
+                if (request != null && Application.internetReachability != NetworkReachability.NotReachable) loaded();
+                else failed(new AdFailedToLoadEventArgs { Message = request == null ? "No ad request" : "Network Error" });
+            });
+        }
+    }
+
+    public class BannerView
+    {
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+
+        public BannerView(string adUnitId, AdSize adSize, AdPosition position) { AdUnitId = adUnitId; Size = adSize; }
+        public string AdUnitId { get; }
+        public AdSize Size { get; }
+        public AdRequest Request { get; private set; }
+        public bool IsShown { get; private set; }
+
+        public void LoadAd(AdRequest request)
+        {
+            Request = request;
+            AdLoader.Load(request, () => OnAdLoaded?.Invoke(this, EventArgs.Empty), e => OnAdFailedToLoad?.Invoke(this, e));
+        }
+
+        public float GetHeightInPixels() => Size.Height * 2;
+        public void SetPosition(AdPosition position) { }
+        public void Show() => IsShown = true;
+        public void Hide() => IsShown = false;
+        public void Destroy() => IsShown = false;
+    }
+
+    public class InterstitialAd
+    {
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        bool loaded;
+
+        public InterstitialAd(string adUnitId) { AdUnitId = adUnitId; }
+        public string AdUnitId { get; }
+        public AdRequest Request { get; private set; }
+
+        public void LoadAd(AdRequest request)
+        {
+            Request = request;
+            AdLoader.Load(request, () => { loaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }, e => OnAdFailedToLoad?.Invoke(this, e));
+        }
+
+        public bool IsLoaded() => loaded;
+
+        // The ad covers the screen until the player closes it, a frame later.
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            Engine.Notes.Add("interstitial ad shown");
+            OnAdOpening?.Invoke(this, EventArgs.Empty);
+            Engine.Later(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
+        }
+
+        public void Destroy() => loaded = false;
+    }
+
+    public class RewardBasedVideoAd
+    {
+        public static RewardBasedVideoAd Instance { get; private set; } = new RewardBasedVideoAd();
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
+        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
+        public event EventHandler<Reward> OnAdRewarded;
+        bool loaded;
+
+        public AdRequest Request { get; private set; }
+
+        public void LoadAd(AdRequest request, string adUnitId)
+        {
+            Request = request;
+            AdLoader.Load(request, () => { loaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }, e => OnAdFailedToLoad?.Invoke(this, e));
+        }
+
+        public bool IsLoaded() => loaded;
+
+        // The player watches the video to the end: opening, reward and close follow on the next frames.
+        public void Show()
+        {
+            if (!loaded) return;
+            loaded = false;
+            Engine.Notes.Add("rewarded video shown");
+            Engine.Later(() => OnAdOpening?.Invoke(this, EventArgs.Empty), 1);
+            Engine.Later(() => OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 }), 2);
+            Engine.Later(() => OnAdClosed?.Invoke(this, EventArgs.Empty), 3);
+        }
+    }
+}

@@ -1,0 +1,43 @@
+using System;
+using System.IO;
+using Host;
+using UnityEngine;
+using Xunit;
+
+// The engine stand-in keeps its state in statics, so the tests run one at a time.
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace Tests
+{
+    // The game started as the player starts it, on a new save folder, driven through the start's commands.
+    public sealed class Session : IDisposable
+    {
+        public readonly string Save = Path.Combine(Path.GetTempPath(), "wedding-tests", Guid.NewGuid().ToString("N"));
+        public Game Game { get; private set; }
+
+        public Session(bool offline = false) => Start(offline);
+
+        public string Start(bool offline = false)
+        {
+            Game = new Game(Save, offline);
+            return Game.Start();
+        }
+
+        // Quits as the player does, which writes the save files, and starts again on the same folder.
+        public string Restart(bool offline = false)
+        {
+            Game.Quit();
+            return Start(offline);
+        }
+
+        public string Run(string command) => Game.Execute(command);
+        public static GameObject Find(string path) => Game.Find(path);
+        public static T Get<T>(string path) where T : Component => Game.Find(path).GetComponent<T>();
+        public string File(string name) => System.IO.File.ReadAllText(Path.Combine(Save, name));
+
+        public void Dispose()
+        {
+            try { Directory.Delete(Save, true); } catch (IOException) { }
+        }
+    }
+}
