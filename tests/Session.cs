@@ -31,6 +31,24 @@ namespace Tests
         }
 
         public string Run(string command) => Game.Execute(command);
+
+        // From the menu to a scene through the level select, and the scene's loading transition.
+        public string Open(string level)
+        {
+            if (Find("Canvas/Cover") != null)
+            {
+                Run("tap Canvas/Cover/Play");
+                Run("wait 2");
+            }
+            return Run("tap Canvas/LS/" + level) + "\n" + Run("wait 3");
+        }
+
+        // Plays a locked scene for free: the lock's offer, then the rewarded video to its end.
+        public string PlayForFree()
+        {
+            Run("tap Canvas/UnlockPanels/BG/ShopPlayForFree/PlayForFree");
+            return Run("tap Canvas/UnlockPanels/BG/SeeRewarded/Watch") + "\n" + Run("wait 1");
+        }
         public static GameObject Find(string path) => Game.Find(path);
         public static T Get<T>(string path) where T : Component => Game.Find(path).GetComponent<T>();
         public string File(string name) => System.IO.File.ReadAllText(Path.Combine(Save, name));

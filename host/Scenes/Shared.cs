@@ -11,7 +11,7 @@ namespace Host.Scenes
     // the transition overlays, the scene loader and the particles; and, once, the managers kept across loads.
     static class Shared
     {
-        static readonly string[] Overlays = { "SettingsPanel", "RatePanel", "LeavePanel", "AskLocationPanel", "UnlockPanels", "Transition" };
+        static readonly string[] Overlays = { "SceneLock", "SettingsPanel", "RatePanel", "LeavePanel", "AskLocationPanel", "UnlockPanels", "Transition" };
 
         // Creates the scene's camera, canvas and shared objects (woken in that order, before the scene's own
         // scripts) and returns the canvas for the scene's content.
@@ -39,6 +39,17 @@ namespace Host.Scenes
                 p.currentSecondaryParticleSystem = Ui.Node("Confetti", particles.transform).Add<ParticleSystem>();
             });
             return canvas.transform;
+        }
+
+        // The Done button that UniversalButtonManager wires in every scene but the menu.
+        public static Button Done(Transform canvas) => Ui.Button("Done", canvas, 280, 580, 100, 100);
+
+        // The lock over a scene that is locked on a new save (its PlayerPrefs key is 1), drawn over its content.
+        public static SceneLockScript SceneLock(Transform canvas)
+        {
+            var node = Ui.Node("SceneLock", canvas, 0, 0, 720, 1280);
+            var lockPanel = Ui.Panel("Lock", node.transform, "UI/SceneLock", false);
+            return node.Add<SceneLockScript>(l => l.Lock = lockPanel.gameObject);
         }
 
         // The shared overlays are drawn over the scene's content.

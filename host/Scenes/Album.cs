@@ -1,0 +1,12 @@
+namespace Host.Scenes
+{
+    static class Album
+    {
+        public static void Build()
+        {
+            var canvas = Shared.Begin();
+            Shared.Done(canvas);
+            Shared.End(canvas);
+        }
+    }
+}
