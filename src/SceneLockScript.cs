@@ -5,7 +5,7 @@ using CustomIAP;
 
 /// <summary>
 /// Keeps a locked scene behind its lock until a scene video or a purchase opens it. The scene's PlayerPrefs
-/// key is 1 while it is locked.
+/// key is 1 while it is locked; with "full" or "noads" bought it opens.
 /// </summary>
 public class SceneLockScript : MonoBehaviour
 {
@@ -33,12 +33,12 @@ public class SceneLockScript : MonoBehaviour
 
     bool IsLocked()
     {
-        return PlayerPrefs.GetInt(SceneManager.GetActiveScene().name) == 1 && PlayerPrefs.GetInt("full") == 0;
+        return PlayerPrefs.GetInt(SceneManager.GetActiveScene().name) == 1 && PlayerPrefs.GetInt("full") == 0 && PlayerPrefs.GetInt("noads") == 0;
     }
 
     void Update()
     {
-        // A finished scene video writes 0 under the scene's key, and "full" opens every scene.
+        // A finished scene video writes 0 under the scene's key, and a purchase opens every scene.
         if (isOn && !IsLocked())
         {
             StartCoroutine(LockAnimation(false));
