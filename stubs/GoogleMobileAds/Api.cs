@@ -73,9 +73,15 @@ namespace GoogleMobileAds.Api
 
         public float GetHeightInPixels() => Size.Height * 2;
         public void SetPosition(AdPosition position) { }
-        public void Show() => IsShown = true;
-        public void Hide() => IsShown = false;
-        public void Destroy() => IsShown = false;
+        public void Show() => Shown(true);
+        public void Hide() => Shown(false);
+        public void Destroy() => Shown(false);
+
+        void Shown(bool shown)
+        {
+            if (shown != IsShown) Engine.Notes.Add(shown ? "banner ad shown" : "banner ad hidden");
+            IsShown = shown;
+        }
     }
 
     public class InterstitialAd
