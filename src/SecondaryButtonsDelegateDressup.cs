@@ -61,13 +61,13 @@ public class SecondaryButtonsDelegateDressup : MonoBehaviour
                 SecondaryButtonsControllerDressup.instance.CurrentSecondaryIndex = -1;
                 SecondaryButtonsControllerDressup.instance.Glow.gameObject.SetActive(false);
 
-                // A Defaults value of 0 hides the layer when it is cleared. Otherwise a default
-                // image is shown, offset by Decals[categoryIndex + 2].
+                // A Defaults value of 0 hides the layer when it is cleared. Otherwise the default
+                // image is shown, the last of the category's block.
                 if (DressupManager.instance.DressupData.Defaults[categoryIndex] == 0)
                     DressupManager.instance.ModifImages[categoryIndex].gameObject.SetActive(false);
                 else
                 {
-                    photoIndex += DressupManager.instance.DressupData.Decals[categoryIndex + 2];
+                    photoIndex += DressupManager.instance.DressupData.Decals[categoryIndex + 1] - 1;
                     DressupManager.instance.ModifImages[categoryIndex].sprite = Resources.Load<Sprite>(DressupManager.instance.DressupData.ModifiableImages[photoIndex]);
                 }
 
