@@ -166,7 +166,7 @@ public class PhotoShootManager : MonoBehaviour
                 {
                     if (DataManager.instance.Data[(int)CharIndex.Mireasa][i] == -1)
                     {
-                        if (BrideDressup.Defaults[i] == 1)
+                        if (BrideMakeup.Defaults[i] == 1)
                         {
                             BrideMakeupImages[i].gameObject.SetActive(true);
                             BrideMakeupImages[i].sprite = Resources.Load<Sprite>(BrideMakeup.ModifiableImages[Auxiliar + BrideMakeup.Decals[i + 1] - 1]);

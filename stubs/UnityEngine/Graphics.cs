@@ -73,7 +73,8 @@ namespace UnityEngine
                 {
                     var c = pixels[(height - 1 - y) * width + x];
                     int i = (y * width + x) * 4;
-                    bgra[i] = c.b; bgra[i + 1] = c.g; bgra[i + 2] = c.r; bgra[i + 3] = c.a;
+                    // FromBgra32Pixels keeps the bytes in the order given, and the PNG reads them as RGBA.
+                    bgra[i] = c.r; bgra[i + 1] = c.g; bgra[i + 2] = c.b; bgra[i + 3] = c.a;
                 }
             return BigGustave.PngBuilder.FromBgra32Pixels(bgra, width, height, true).Save(new BigGustave.PngBuilder.SaveOptions());
         }
