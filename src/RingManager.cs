@@ -247,6 +247,7 @@ public class RingManager : MonoBehaviour
 
         RingStoneSmallLS = new List<Vector3>();
         RingStoneSmallParametersLS = new List<Vector2>();
+        OptiuniPietreController.instance.StopPanel();
 
         StartCoroutine(AnimateReset());
     }
