@@ -95,10 +95,10 @@ namespace Host
             var target = Target(path);
             Engine.PointerDown(target.transform.position);
             Frames(1);
-            var hit = Engine.LastPressed;
+            var covered = Covered(target, Engine.LastPressed);
             Engine.PointerUp();
             Frames(1);
-            return "tapped " + path + Covered(target, hit);
+            return "tapped " + path + covered;
         }
 
         // Press on the object, move the pointer to the world point x,y over several frames, release there.
@@ -108,7 +108,7 @@ namespace Host
             Vector3 from = target.transform.position, to = new Vector3(x, y, 0);
             Engine.PointerDown(from);
             Frames(1);
-            var hit = Engine.LastPressed;
+            var covered = Covered(target, Engine.LastPressed);
             for (int i = 1; i <= DragFrames; i++)
             {
                 Engine.PointerMove(Vector3.Lerp(from, to, (float)i / DragFrames));
@@ -116,7 +116,7 @@ namespace Host
             }
             Engine.PointerUp();
             Frames(1);
-            return "dragged " + path + " to " + x.ToString(CultureInfo.InvariantCulture) + "," + y.ToString(CultureInfo.InvariantCulture) + Covered(target, hit);
+            return "dragged " + path + " to " + x.ToString(CultureInfo.InvariantCulture) + "," + y.ToString(CultureInfo.InvariantCulture) + covered;
         }
 
         static string Covered(GameObject target, GameObject hit)
