@@ -156,12 +156,16 @@ namespace Host
             return string.Join("\n", lines);
         }
 
+        // A resource sprite is named after its path; a drawing or a photo has no name, only its size.
+        static string SpriteName(Sprite sprite) =>
+            sprite == null ? "none" : sprite.name != "" ? sprite.name : "picture " + sprite.texture.width + "x" + sprite.texture.height;
+
         static void Describe(GameObject go, List<string> lines)
         {
             if (!go.activeInHierarchy) return;
             var line = Engine.PathOf(go);
             var image = go.GetComponent<Image>();
-            if (image != null) line += " sprite=" + (image.sprite == null ? "none" : image.sprite.name);
+            if (image != null) line += " sprite=" + SpriteName(image.sprite);
             var text = go.GetComponent<Text>();
             if (text != null) line += " text=\"" + text.text + "\"";
             var selectable = go.GetComponent<Selectable>();

@@ -19,6 +19,18 @@ namespace Tests
             s.Run("wait 1");
         }
 
+        // The bride's first category, scrolled down to its two locked items, 6 and 7.
+        static void LockedBrideItems(Session s)
+        {
+            s.Open("Bride");
+            Choose(s, 0);
+            for (int i = 0; i < 2; i++)
+            {
+                s.Run("tap Canvas/Items/Down");
+                s.Run("wait 0.5");
+            }
+        }
+
         static void Buy(string path) => Session.Get<IAPButton>(path).CompletePurchase();
 
         [Fact]
@@ -111,12 +123,7 @@ namespace Tests
         public void RewardedItemUnlocksForGoodAfterItsVideo()
         {
             using var s = new Session();
-            s.Open("Bride");
-            Choose(s, 0);
-            s.Run("tap Canvas/Items/Down");
-            s.Run("wait 0.5");
-            s.Run("tap Canvas/Items/Down");
-            s.Run("wait 0.5");
+            LockedBrideItems(s);
             s.Run("tap " + BrideItems + "Item6");
             Assert.Equal("Bride/Buttons/0_6", Session.Get<Image>(Panels + "ItemWithImage/Item").sprite.name);
             Assert.Contains("rewarded video shown", s.Run("tap " + Panels + "ItemWithImage/Watch") + s.Run("wait 1"));
@@ -135,12 +142,7 @@ namespace Tests
         {
             using (var s = new Session())
             {
-                s.Open("Bride");
-                Choose(s, 0);
-                s.Run("tap Canvas/Items/Down");
-                s.Run("wait 0.5");
-                s.Run("tap Canvas/Items/Down");
-                s.Run("wait 0.5");
+                LockedBrideItems(s);
                 s.Run("tap " + BrideItems + "Item7");
                 Assert.NotNull(Session.Find(Panels + "Shop"));
                 Assert.Contains("purchase of full not paid", s.Run("tap " + Panels + "Shop/UnlockAll"));
@@ -149,12 +151,7 @@ namespace Tests
             }
             using (var s = new Session(offline: true))
             {
-                s.Open("Bride");
-                Choose(s, 0);
-                s.Run("tap Canvas/Items/Down");
-                s.Run("wait 0.5");
-                s.Run("tap Canvas/Items/Down");
-                s.Run("wait 0.5");
+                LockedBrideItems(s);
                 s.Run("tap " + BrideItems + "Item6");
                 Assert.NotNull(Session.Find(Panels + "NoInternet"));
                 Assert.Null(Session.Find(Panels + "ItemWithImage"));
@@ -165,12 +162,7 @@ namespace Tests
         public void BuyingTheFullGameUnlocksEverythingAndRemovesTheAds()
         {
             using var s = new Session();
-            s.Open("Bride");
-            Choose(s, 0);
-            s.Run("tap Canvas/Items/Down");
-            s.Run("wait 0.5");
-            s.Run("tap Canvas/Items/Down");
-            s.Run("wait 0.5");
+            LockedBrideItems(s);
             s.Run("tap " + BrideItems + "Item7");
             Buy(Panels + "Shop/UnlockAll");
             Assert.Null(Session.Find(BrideItems + "Item6/Lock"));

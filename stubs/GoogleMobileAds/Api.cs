@@ -84,64 +84,66 @@ namespace GoogleMobileAds.Api
         }
     }
 
-    public class InterstitialAd
+    // What the interstitial and the rewarded video share: a load, and a show that uses the load up.
+    public abstract class FullScreenAd
     {
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed, OnAdLeavingApplication;
+        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
         public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         bool loaded;
 
-        public InterstitialAd(string adUnitId) { AdUnitId = adUnitId; }
-        public string AdUnitId { get; }
         public AdRequest Request { get; private set; }
+        public bool IsLoaded() => loaded;
 
-        public void LoadAd(AdRequest request)
+        protected void Load(AdRequest request)
         {
             Request = request;
             AdLoader.Load(request, () => { loaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }, e => OnAdFailedToLoad?.Invoke(this, e));
         }
 
-        public bool IsLoaded() => loaded;
+        protected bool UseLoad(string shown)
+        {
+            if (!loaded) return false;
+            loaded = false;
+            Engine.Notes.Add(shown);
+            return true;
+        }
+
+        protected void Opening() => OnAdOpening?.Invoke(this, EventArgs.Empty);
+        protected void Closed() => OnAdClosed?.Invoke(this, EventArgs.Empty);
+        public void Destroy() => loaded = false;
+    }
+
+    public class InterstitialAd : FullScreenAd
+    {
+        public event EventHandler<EventArgs> OnAdLeavingApplication;
+
+        public InterstitialAd(string adUnitId) { AdUnitId = adUnitId; }
+        public string AdUnitId { get; }
+        public void LoadAd(AdRequest request) => Load(request);
 
         // The ad covers the screen until the player closes it, a frame later.
         public void Show()
         {
-            if (!loaded) return;
-            loaded = false;
-            Engine.Notes.Add("interstitial ad shown");
-            OnAdOpening?.Invoke(this, EventArgs.Empty);
-            Engine.Later(() => OnAdClosed?.Invoke(this, EventArgs.Empty));
+            if (!UseLoad("interstitial ad shown")) return;
+            Opening();
+            Engine.Later(Closed);
         }
-
-        public void Destroy() => loaded = false;
     }
 
-    public class RewardBasedVideoAd
+    public class RewardBasedVideoAd : FullScreenAd
     {
         public static RewardBasedVideoAd Instance { get; private set; } = new RewardBasedVideoAd();
-        public event EventHandler<EventArgs> OnAdLoaded, OnAdOpening, OnAdClosed;
-        public event EventHandler<AdFailedToLoadEventArgs> OnAdFailedToLoad;
         public event EventHandler<Reward> OnAdRewarded;
-        bool loaded;
 
-        public AdRequest Request { get; private set; }
-
-        public void LoadAd(AdRequest request, string adUnitId)
-        {
-            Request = request;
-            AdLoader.Load(request, () => { loaded = true; OnAdLoaded?.Invoke(this, EventArgs.Empty); }, e => OnAdFailedToLoad?.Invoke(this, e));
-        }
-
-        public bool IsLoaded() => loaded;
+        public void LoadAd(AdRequest request, string adUnitId) => Load(request);
 
         // The player watches the video to the end: opening, reward and close follow on the next frames.
         public void Show()
         {
-            if (!loaded) return;
-            loaded = false;
-            Engine.Notes.Add("rewarded video shown");
-            Engine.Later(() => OnAdOpening?.Invoke(this, EventArgs.Empty), 1);
+            if (!UseLoad("rewarded video shown")) return;
+            Engine.Later(Opening, 1);
             Engine.Later(() => OnAdRewarded?.Invoke(this, new Reward { Type = "reward", Amount = 1 }), 2);
-            Engine.Later(() => OnAdClosed?.Invoke(this, EventArgs.Empty), 3);
+            Engine.Later(Closed, 3);
         }
     }
 }

@@ -67,16 +67,16 @@ namespace UnityEngine
 
         public byte[] EncodeToPNG()
         {
-            var bgra = new byte[width * height * 4];
+            var rgba = new byte[width * height * 4];
             for (int y = 0; y < height; y++)
                 for (int x = 0; x < width; x++)
                 {
                     var c = pixels[(height - 1 - y) * width + x];
                     int i = (y * width + x) * 4;
                     // FromBgra32Pixels keeps the bytes in the order given, and the PNG reads them as RGBA.
-                    bgra[i] = c.r; bgra[i + 1] = c.g; bgra[i + 2] = c.b; bgra[i + 3] = c.a;
+                    rgba[i] = c.r; rgba[i + 1] = c.g; rgba[i + 2] = c.b; rgba[i + 3] = c.a;
                 }
-            return BigGustave.PngBuilder.FromBgra32Pixels(bgra, width, height, true).Save(new BigGustave.PngBuilder.SaveOptions());
+            return BigGustave.PngBuilder.FromBgra32Pixels(rgba, width, height, true).Save(new BigGustave.PngBuilder.SaveOptions());
         }
     }
 
