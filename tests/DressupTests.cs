@@ -17,17 +17,17 @@ namespace Tests
         };
 
         // Opens the scene from the level select; the bridesmaid is played for free past her lock.
-        static Session Open(int scene, Session s = null)
+        static Player Open(int scene, Player s = null)
         {
-            s ??= new Session();
+            s ??= new Player();
             s.Open(Scenes[scene - 2].level);
             PastTheLock(s);
             return s;
         }
 
-        static void PastTheLock(Session s)
+        static void PastTheLock(Player s)
         {
-            if (Session.Find("Canvas/SceneLock/Lock") != null)
+            if (Player.Find("Canvas/SceneLock/Lock") != null)
             {
                 s.PlayForFree();
                 s.Run("wait 1");
@@ -35,7 +35,7 @@ namespace Tests
         }
 
         // Swipes the category bar to the category's page, then taps it.
-        static void Category(Session s, int category)
+        static void Category(Player s, int category)
         {
             var scroll = DressupManager.instance.Scroll;
             for (int page; (page = scroll.CurrentPage) != category / 4;)
@@ -49,9 +49,9 @@ namespace Tests
         }
 
         // Taps an item, first scrolling the list with its arrows until the item is in view (four items are).
-        static void Tap(Session s, int item)
+        static void Tap(Player s, int item)
         {
-            var content = Session.Find("Canvas/Items/List/Viewport/Content").transform;
+            var content = Player.Find("Canvas/Items/List/Viewport/Content").transform;
             for (float y; Mathf.Abs(y = 225 - 150 * item + content.localPosition.y) > 240;)
             {
                 s.Run(y < 0 ? "tap Canvas/Items/Down" : "tap Canvas/Items/Up");
@@ -60,15 +60,15 @@ namespace Tests
             s.Run("tap " + Items + item);
         }
 
-        static void Pick(Session s, int category, int item)
+        static void Pick(Player s, int category, int item)
         {
             Category(s, category);
             Tap(s, item);
         }
 
-        static Image Layer(string name) => Session.Find("Canvas/Character/" + name)?.GetComponent<Image>();
+        static Image Layer(string name) => Player.Find("Canvas/Character/" + name)?.GetComponent<Image>();
         static string Shows(string name) => Sprite("Canvas/Character/" + name);
-        static string Sprite(string path) => Session.Find(path)?.GetComponent<Image>().sprite.name;
+        static string Sprite(string path) => Player.Find(path)?.GetComponent<Image>().sprite.name;
         static int[] Saved => DressupManager.instance.LocalSave.ToArray();
         static Vector3 CameraAt => Camera.main.transform.position;
 
@@ -78,7 +78,7 @@ namespace Tests
         [InlineData(4)]
         public void OpensBehindTheTransitionWithTheDefaults(int scene)
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Run("tap Canvas/Cover/Play");
             s.Run("wait 2");
             s.Run("tap Canvas/LS/" + Scenes[scene - 2].level);
@@ -90,13 +90,13 @@ namespace Tests
             var data = DressupManager.instance.DressupData;
             for (int c = 0; c < data.Defaults.Count; c++)
                 Assert.Equal(data.Defaults[c] == 1 ? Scenes[scene - 2].folder + "/" + c + "_default" : null, Shows("Layer" + c));
-            Assert.False(Session.Get<Button>("Canvas/Reset").interactable);
+            Assert.False(Player.Get<Button>("Canvas/Reset").interactable);
         }
 
         [Fact]
         public void TheBrideWearsTheSavedMakeupAndDrawings()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Game.Quit();
             File.WriteAllText(Path.Combine(s.Save, "BrideMakeup.txt"), "-1,3,-1,-1,-1,-1,-1,-1\n");
             var drawing = new Texture2D(20, 10);
@@ -122,8 +122,8 @@ namespace Tests
             Assert.Equal(folder + "/Buttons/0_4", Sprite(Items + "4"));
             Assert.Equal("UI/Rewarded", Sprite(Items + "6/Lock"));
             Assert.Equal("UI/Lock", Sprite(Items + "7/Lock"));
-            Assert.Null(Session.Find(Items + "5/Lock"));
-            Assert.Null(Session.Find("Canvas/Items/List/Viewport/Glow"));
+            Assert.Null(Player.Find(Items + "5/Lock"));
+            Assert.Null(Player.Find("Canvas/Items/List/Viewport/Glow"));
             Assert.True(ZoomButtonsController.instance.AreZoomButtonShowing);
 
             s.Run("tap Canvas/Zoom/Buttons/In");
@@ -136,7 +136,7 @@ namespace Tests
             Assert.Equal(5, Camera.main.orthographicSize);
 
             Category(s, 5);
-            Assert.Equal(Session.Find(Items + "3").transform.position, Session.Find("Canvas/Items/List/Viewport/Glow").transform.position);
+            Assert.Equal(Player.Find(Items + "3").transform.position, Player.Find("Canvas/Items/List/Viewport/Glow").transform.position);
         }
 
         // The bride's dress (category 1) and the bridesmaid's skirt (category 3) fade on the shoes when long.
@@ -178,13 +178,13 @@ namespace Tests
             Assert.Equal("particule", AudioManager.instance.EffectsAudioSource.clip.name);
             Assert.True(ParticleManager.instance.currentParticleSystem.isPlaying);
             Assert.Equal(new Vector3(0, 3.4f, 0), ParticleManager.instance.transform.position);
-            Assert.True(Session.Get<Button>("Canvas/Reset").interactable);
+            Assert.True(Player.Get<Button>("Canvas/Reset").interactable);
 
             s.Run("tap " + Items + "2");
             Assert.Equal(folder + "/0_default", Shows("Layer0"));
             Assert.Equal(-1, Saved[0]);
-            Assert.Null(Session.Find("Canvas/Items/List/Viewport/Glow"));
-            Assert.False(Session.Get<Button>("Canvas/Reset").interactable);
+            Assert.Null(Player.Find("Canvas/Items/List/Viewport/Glow"));
+            Assert.False(Player.Get<Button>("Canvas/Reset").interactable);
 
             Pick(s, 4, 1);
             s.Run("tap " + Items + "1");
@@ -196,17 +196,17 @@ namespace Tests
         {
             using var s = Open(3);
             Category(s, 2);
-            var content = Session.Find("Canvas/Items/List/Viewport/Content").transform;
-            Assert.False(Session.Get<Button>("Canvas/Items/Up").interactable);
+            var content = Player.Find("Canvas/Items/List/Viewport/Content").transform;
+            Assert.False(Player.Get<Button>("Canvas/Items/Up").interactable);
             s.Run("tap Canvas/Items/Down");
             s.Run("wait 0.5");
             Assert.Equal(300, content.localPosition.y);
-            Assert.True(Session.Get<Button>("Canvas/Items/Up").interactable);
-            Assert.True(Session.Get<Button>("Canvas/Items/Down").interactable);
+            Assert.True(Player.Get<Button>("Canvas/Items/Up").interactable);
+            Assert.True(Player.Get<Button>("Canvas/Items/Down").interactable);
             s.Run("tap Canvas/Items/Down");
             s.Run("wait 0.5");
             Assert.Equal(610, content.localPosition.y);
-            Assert.False(Session.Get<Button>("Canvas/Items/Down").interactable);
+            Assert.False(Player.Get<Button>("Canvas/Items/Down").interactable);
             s.Run("tap Canvas/Items/Up");
             s.Run("tap Canvas/Items/Up");
             s.Run("wait 0.5");
@@ -214,7 +214,7 @@ namespace Tests
             s.Run("tap Canvas/Items/Up");
             s.Run("wait 0.5");
             Assert.Equal(0, content.localPosition.y);
-            Assert.False(Session.Get<Button>("Canvas/Items/Up").interactable);
+            Assert.False(Player.Get<Button>("Canvas/Items/Up").interactable);
         }
 
         [Theory]
@@ -257,7 +257,7 @@ namespace Tests
         public void EachCategoryLoadsAndPicksFromItsOwnBlock(int scene)
         {
             var (_, folder, _, file) = Scenes[scene - 2];
-            using var s = new Session();
+            using var s = new Player();
             s.Game.Quit();
             int count = scene == 2 ? 12 : 8;
             File.WriteAllText(Path.Combine(s.Save, file), string.Join(",", Enumerable.Range(0, count).Select(c => c % 6)) + "\n");
@@ -352,32 +352,32 @@ namespace Tests
             Category(s, 1);
             s.Run("wait 0.5");
             Assert.False(ZoomButtonsController.instance.AreZoomButtonShowing);
-            Assert.False(Session.Get<Button>("Canvas/Zoom/Toggle").interactable);
+            Assert.False(Player.Get<Button>("Canvas/Zoom/Toggle").interactable);
 
             Category(s, 5);
-            Assert.True(Session.Get<Button>("Canvas/Zoom/Toggle").interactable);
+            Assert.True(Player.Get<Button>("Canvas/Zoom/Toggle").interactable);
             s.Run("tap Canvas/Zoom/Buttons/In");
             Assert.Equal(CameraController.AnimationStates.ZoomedInPoseta, CameraController.instance.AnimationState);
             Assert.True(CameraController.instance.isAnimating);
             s.Run("tap Canvas/Zoom/Buttons/Out");
             s.Run("wait 1");
             Assert.Equal(new Vector3(1, -0.6f, -10), CameraAt);
-            Assert.Equal(0, Session.Get<Image>("Canvas/Done").color.a, 3);
-            Assert.False(Session.Get<Button>("Canvas/Zoom/Buttons/In").interactable);
-            Assert.True(Session.Get<Button>("Canvas/Zoom/Buttons/Out").interactable);
+            Assert.Equal(0, Player.Get<Image>("Canvas/Done").color.a, 3);
+            Assert.False(Player.Get<Button>("Canvas/Zoom/Buttons/In").interactable);
+            Assert.True(Player.Get<Button>("Canvas/Zoom/Buttons/Out").interactable);
 
             Category(s, 0);
             Assert.Equal(CameraController.AnimationStates.ZoomedOut, CameraController.instance.AnimationState);
             Assert.Equal(new Vector3(0, 0, -10), CameraAt);
-            Assert.Equal(1, Session.Get<Image>("Canvas/Done").color.a, 3);
+            Assert.Equal(1, Player.Get<Image>("Canvas/Done").color.a, 3);
 
             s.Run("tap Canvas/Zoom/Toggle");
             s.Run("wait 1");
             Assert.False(ZoomButtonsController.instance.AreZoomButtonShowing);
-            Assert.Equal(-520, Session.Find("Canvas/Zoom/Buttons").transform.localPosition.x);
+            Assert.Equal(-520, Player.Find("Canvas/Zoom/Buttons").transform.localPosition.x);
             s.Run("tap Canvas/Zoom/Toggle");
             s.Run("wait 1");
-            Assert.Equal(-290, Session.Find("Canvas/Zoom/Buttons").transform.localPosition.x);
+            Assert.Equal(-290, Player.Find("Canvas/Zoom/Buttons").transform.localPosition.x);
         }
     }
 }

@@ -27,7 +27,7 @@ namespace Tests
         [Fact]
         public void StringCreatorFillsTheStringDataFromTheSprites()
         {
-            using var s = new Session();
+            using var s = new Player();
             var original = ScriptableObject.CreateInstance<_data>();
             original.ModifiableImages = new List<Sprite> { Named("dress0"), Named("dress1") };
             original.AdditionalImages = new List<Sprite> { Named("veil"), null };
@@ -59,7 +59,7 @@ namespace Tests
         [Fact]
         public void StringCreatorRingFillsEachListWithItsFolder()
         {
-            using var s = new Session();
+            using var s = new Player();
             var original = ScriptableObject.CreateInstance<_data_ring>();
             original.FrontSprites = new List<Sprite> { Named("front") };
             original.BackSprites = new List<Sprite> { Named("back") };
@@ -88,7 +88,7 @@ namespace Tests
         [Fact]
         public void ParticlePositionsAreRecordedWithTheKeyboard()
         {
-            using var s = new Session();
+            using var s = new Player();
             var particles = Spawn<ParticleManager>(p =>
             {
                 p.gameObject.AddComponent<ParticleSystem>();
@@ -120,7 +120,7 @@ namespace Tests
         [InlineData(true, false)]
         public void InternetCheckReportsTheConnection(bool offline, bool expected)
         {
-            using var s = new Session(offline);
+            using var s = new Player(offline);
             bool? reported = null;
             var check = Spawn<InternetConnection>(c => { });
             check.StartCoroutine(check.checkInternetConnection(online => reported = online));

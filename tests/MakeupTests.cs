@@ -11,22 +11,22 @@ namespace Tests
     {
         const string Items = "Canvas/Items/Content/Item", Glow = "Canvas/Items/Content/Glow";
 
-        static Session Open()
+        static Player Open()
         {
-            var s = new Session();
+            var s = new Player();
             s.Open("Makeup");
             return s;
         }
 
-        static void Category(Session s, string name)
+        static void Category(Player s, string name)
         {
             s.Run("tap Canvas/Categories/" + name);
             s.Run("wait 1.2");
         }
 
-        static Image Layer(string name) => Session.Get<Image>("Canvas/Bride/" + name);
-        static string Sprite(string name) => Session.Find("Canvas/Bride/" + name) == null ? null : Layer(name).sprite.name;
-        static bool ResetOn => Session.Get<Button>("Canvas/Reset").interactable;
+        static Image Layer(string name) => Player.Get<Image>("Canvas/Bride/" + name);
+        static string Sprite(string name) => Player.Find("Canvas/Bride/" + name) == null ? null : Layer(name).sprite.name;
+        static bool ResetOn => Player.Get<Button>("Canvas/Reset").interactable;
         static float Alpha(int layer, int x, int y) => MakeupManager.instance.DrawTextures[layer].GetPixel(x, y).a;
 
         static void Fed(Vector2 at)
@@ -39,7 +39,7 @@ namespace Tests
         [Fact]
         public void OpensBehindTheLoadingTransitionWithTheDefaultLook()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Run("tap Canvas/Cover/Play");
             s.Run("wait 2");
             s.Run("tap Canvas/LS/Makeup");
@@ -58,25 +58,25 @@ namespace Tests
         public void CategoryBringsItsItemsWithLocksAndTheGlowOnTheSavedItem()
         {
             using var s = Open();
-            Assert.Equal(-800, Session.Find("Canvas/Items").transform.localPosition.y);
+            Assert.Equal(-800, Player.Find("Canvas/Items").transform.localPosition.y);
             Category(s, "Makeup1");
-            Assert.Equal(-540, Session.Find("Canvas/Items").transform.localPosition.y);
-            Assert.Equal("Makeup/Buttons/1_0", Session.Get<Image>(Items + "0").sprite.name);
-            Assert.Null(Session.Find(Items + "0/Lock"));
-            Assert.Equal("UI/Rewarded", Session.Get<Image>(Items + "6/Lock").sprite.name);
-            Assert.Equal("UI/Lock", Session.Get<Image>(Items + "7/Lock").sprite.name);
-            Assert.Null(Session.Find(Glow));
+            Assert.Equal(-540, Player.Find("Canvas/Items").transform.localPosition.y);
+            Assert.Equal("Makeup/Buttons/1_0", Player.Get<Image>(Items + "0").sprite.name);
+            Assert.Null(Player.Find(Items + "0/Lock"));
+            Assert.Equal("UI/Rewarded", Player.Get<Image>(Items + "6/Lock").sprite.name);
+            Assert.Equal("UI/Lock", Player.Get<Image>(Items + "7/Lock").sprite.name);
+            Assert.Null(Player.Find(Glow));
             s.Run("tap " + Items + "2");
-            Assert.Equal(Session.Find(Items + "2").transform.position, Session.Find(Glow).transform.position);
+            Assert.Equal(Player.Find(Items + "2").transform.position, Player.Find(Glow).transform.position);
 
             Category(s, "Hair5");
-            Assert.Equal("Bride/Buttons/5_7", Session.Get<Image>(Items + "7").sprite.name);
-            Assert.Null(Session.Find(Glow));
+            Assert.Equal("Bride/Buttons/5_7", Player.Get<Image>(Items + "7").sprite.name);
+            Assert.Null(Player.Find(Glow));
             Category(s, "Makeup1");
-            Assert.Equal(Session.Find(Items + "2").transform.position, Session.Find(Glow).transform.position);
+            Assert.Equal(Player.Find(Items + "2").transform.position, Player.Find(Glow).transform.position);
 
             s.Run("tap " + Items + "7");
-            Assert.NotNull(Session.Find("Canvas/UnlockPanels/BG/Shop"));
+            Assert.NotNull(Player.Find("Canvas/UnlockPanels/BG/Shop"));
             Assert.Equal("Makeup/1_2", Sprite("Face1"));
         }
 
@@ -119,16 +119,16 @@ namespace Tests
         {
             using var s = Open();
             Category(s, "Makeup3");
-            Assert.Equal(Color.white, Session.Get<Image>("Canvas/Remover/Sponge").color);
+            Assert.Equal(Color.white, Player.Get<Image>("Canvas/Remover/Sponge").color);
             s.Run("tap " + Items + "2");
-            Assert.Equal("Makeup/Tools/3_2", Session.Get<Image>("Canvas/Categories/Makeup3/Tool/ToolImage").sprite.name);
+            Assert.Equal("Makeup/Tools/3_2", Player.Get<Image>("Canvas/Categories/Makeup3/Tool/ToolImage").sprite.name);
             s.Run("drag Canvas/Categories/Makeup3 0 2");
             Assert.Same(MakeupManager.instance.DrawTextures[3], Layer("Face3").sprite.texture);
             Assert.Equal(1, Alpha(3, 32, 32));
             Assert.Equal(0, Alpha(3, 63, 63));
             Fed(new Vector2(0, 2));
             Assert.True(ResetOn);
-            Assert.Equal(Vector3.zero, Session.Find("Canvas/Categories/Makeup3/Tool").transform.localPosition);
+            Assert.Equal(Vector3.zero, Player.Find("Canvas/Categories/Makeup3/Tool").transform.localPosition);
 
             s.Run("drag Canvas/Remover/Sponge 0 2");
             Assert.Equal(0, Alpha(3, 32, 32));
@@ -170,7 +170,7 @@ namespace Tests
         [Fact]
         public void SavedItemsAreFoundByTheDecalsOffsetsAndEmptySlotsShowTheDefaults()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Game.Quit();
             File.WriteAllText(Path.Combine(s.Save, "BrideMakeup.txt"), "-1,7,0,-1,-1,-1,-1,-1\n");
             File.WriteAllText(Path.Combine(s.Save, "BrideDressup.txt"), "-1,-1,-1,-1,2,-1,-1,-1,-1,6,-1,-1\n");

@@ -12,9 +12,9 @@ namespace Tests
         [Fact]
         public void FirstStartShowsTheCoverAndMakesTheSaveFromDefaults()
         {
-            using var s = new Session();
-            Assert.NotNull(Session.Find("Canvas/Cover/Play"));
-            Assert.Equal("Vers.: 1.0", Session.Get<Text>("Canvas/Cover/Version").text);
+            using var s = new Player();
+            Assert.NotNull(Player.Find("Canvas/Cover/Play"));
+            Assert.Equal("Vers.: 1.0", Player.Get<Text>("Canvas/Cover/Version").text);
             Assert.Equal("-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1", s.File("BrideDressup.txt").Trim());
             Assert.Equal("0,0,-1,0,0,-1", s.File("Nails.txt").Trim());
             Assert.Equal("0\n0\n0\n0", s.File("Ring.txt").Trim().Replace("\r", ""));
@@ -23,27 +23,27 @@ namespace Tests
 
             s.Restart();
             Assert.StartsWith("7.0.1|8.1.1,", s.File("IAPItems.txt"));
-            Assert.Equal("Vers.: 1.0", Session.Get<Text>("Canvas/Cover/Version").text);
+            Assert.Equal("Vers.: 1.0", Player.Get<Text>("Canvas/Cover/Version").text);
             Assert.True(IAPDataManager.instance.GetStatus(8, 0, 0));
         }
 
         [Fact]
         public void PlayFadesToBlackThenShowsTheLevelSelect()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Run("tap Canvas/Cover/Play");
             Assert.True(TranzitieScript.BlackFadeTranzitionIsOn);
-            Assert.NotNull(Session.Find("Canvas/Cover"));
+            Assert.NotNull(Player.Find("Canvas/Cover"));
             s.Run("wait 2");
             Assert.False(TranzitieScript.BlackFadeTranzitionIsOn);
-            Assert.Null(Session.Find("Canvas/Cover"));
-            Assert.NotNull(Session.Find("Canvas/LS/Makeup"));
+            Assert.Null(Player.Find("Canvas/Cover"));
+            Assert.NotNull(Player.Find("Canvas/LS/Makeup"));
         }
 
         [Fact]
         public void SettingsHideTheBannerAndKeepTheVolumes()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Run("tap Canvas/Cover/Play");
             s.Run("wait 2");
             Assert.True(BannerControl.bannerView.IsShown);
@@ -55,7 +55,7 @@ namespace Tests
             Assert.Equal(0.75f, AudioManager.instance.BgSoundAudioSource.volume, 3);
             Assert.Contains("opened URL https://store.example/privacy", s.Run("tap Canvas/SettingsPanel/BG/Privacy"));
             s.Run("tap Canvas/SettingsPanel/BG/Close");
-            Assert.Null(Session.Find("Canvas/SettingsPanel/BG"));
+            Assert.Null(Player.Find("Canvas/SettingsPanel/BG"));
             Assert.True(BannerControl.bannerView.IsShown);
 
             s.Restart();
@@ -66,17 +66,17 @@ namespace Tests
         [Fact]
         public void RegionPromptSavesTheAnswerAndRequestsTheAds()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Run("tap Canvas/Settings");
             s.Run("tap Canvas/SettingsPanel/BG/Ads");
             var banner = BannerControl.bannerView;
             s.Run("tap Canvas/AskLocationPanel/BG/Confirm");
-            Assert.NotNull(Session.Find("Canvas/AskLocationPanel/BG"));
+            Assert.NotNull(Player.Find("Canvas/AskLocationPanel/BG"));
             Assert.Same(banner, BannerControl.bannerView);
 
             s.Run("tap Canvas/AskLocationPanel/BG/EU");
             s.Run("tap Canvas/AskLocationPanel/BG/Confirm");
-            Assert.Null(Session.Find("Canvas/AskLocationPanel/BG"));
+            Assert.Null(Player.Find("Canvas/AskLocationPanel/BG"));
             Assert.NotSame(banner, BannerControl.bannerView);
             Assert.Equal("1", BannerControl.bannerView.Request.Extras["npa"]);
             Assert.Equal("1", InterstitialControl.interstitial.Request.Extras["npa"]);
@@ -94,17 +94,17 @@ namespace Tests
             s.Restart();
             Assert.Equal(0, GameManager.instance.Settings.CurrentArea);
             Assert.True(GameManager.instance.Settings.PersonalizedAds);
-            Assert.Null(Session.Find("Canvas/AskLocationPanel/BG"));
+            Assert.Null(Player.Find("Canvas/AskLocationPanel/BG"));
         }
 
         [Fact]
         public void UnsetRegionAsksWhenTheMenuStartsAndRequestsNoAds()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Game.Quit();
             File.WriteAllText(Path.Combine(s.Save, "Settings.txt"), "0\n-1\n1\n1\n");
             s.Start();
-            Assert.NotNull(Session.Find("Canvas/AskLocationPanel/BG"));
+            Assert.NotNull(Player.Find("Canvas/AskLocationPanel/BG"));
             Assert.Null(BannerControl.bannerView);
             Assert.Null(InterstitialControl.interstitial);
         }
@@ -112,29 +112,29 @@ namespace Tests
         [Fact]
         public void RateAndMoreAppsOpenTheStore()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Run("tap Canvas/Cover/Rate");
             Assert.Contains("opened URL https://store.example/wedding-dress-up", s.Run("tap Canvas/RatePanel/BG/Yes"));
-            Assert.Null(Session.Find("Canvas/RatePanel/BG"));
+            Assert.Null(Player.Find("Canvas/RatePanel/BG"));
             s.Run("tap Canvas/Cover/Rate");
             Assert.DoesNotContain("opened URL", s.Run("tap Canvas/RatePanel/BG/No"));
-            Assert.Null(Session.Find("Canvas/RatePanel/BG"));
+            Assert.Null(Player.Find("Canvas/RatePanel/BG"));
             Assert.Contains("opened URL https://store.example/more-games", s.Run("tap Canvas/Cover/MoreApps"));
         }
 
         [Fact]
         public void EscapeClosesTheDialogsThenLeavesAndSaves()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Run("tap Canvas/Settings");
             s.Run("key Escape");
-            Assert.Null(Session.Find("Canvas/SettingsPanel/BG"));
+            Assert.Null(Player.Find("Canvas/SettingsPanel/BG"));
             s.Run("tap Canvas/Cover/Rate");
             s.Run("key Escape");
-            Assert.Null(Session.Find("Canvas/RatePanel/BG"));
+            Assert.Null(Player.Find("Canvas/RatePanel/BG"));
             s.Run("key Escape");
             s.Run("tap Canvas/LeavePanel/BG/No");
-            Assert.Null(Session.Find("Canvas/LeavePanel/BG"));
+            Assert.Null(Player.Find("Canvas/LeavePanel/BG"));
             Assert.False(s.Game.HasQuit);
 
             DataManager.instance.Data[0][3] = 5;

@@ -12,15 +12,15 @@ namespace Tests
     {
         const string Items = "Canvas/Items/Content/Item";
 
-        static Session Open()
+        static Player Open()
         {
-            var s = new Session();
+            var s = new Player();
             s.Open("Nails");
             s.PlayForFree();
             return s;
         }
 
-        static void Category(Session s, string name)
+        static void Category(Player s, string name)
         {
             s.Run("tap Canvas/Tools/" + name);
             s.Run("wait 1.2");
@@ -28,9 +28,9 @@ namespace Tests
 
         static NailManager M => NailManager.instance;
         static float Alpha(Texture2D t, int x, int y) => t.GetPixel(x, y).a;
-        static string[] Files(Session s) => Directory.GetFiles(s.Save, "Nails*.png").Select(Path.GetFileName).OrderBy(f => f).ToArray();
+        static string[] Files(Player s) => Directory.GetFiles(s.Save, "Nails*.png").Select(Path.GetFileName).OrderBy(f => f).ToArray();
 
-        static void Png(Session s, string name)
+        static void Png(Player s, string name)
         {
             var t = new Texture2D(8, 8);
             t.SetPixel(1, 1, Color.white);
@@ -40,7 +40,7 @@ namespace Tests
         [Fact]
         public void OpensBehindItsLockWithTheBridesLookAndTheSavedNailsOfBothHands()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Game.Quit();
             File.WriteAllText(Path.Combine(s.Save, "BrideDressup.txt"), "2,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1\n");
             File.WriteAllText(Path.Combine(s.Save, "BrideMakeup.txt"), "1,-1,-1,-1,-1,-1,-1,-1\n");
@@ -49,18 +49,18 @@ namespace Tests
             Png(s, "NailsRight2.png");
             s.Start();
             Assert.Contains("now in scene 5 Nails", s.Open("Nails"));
-            Assert.NotNull(Session.Find("Canvas/SceneLock/Lock"));
+            Assert.NotNull(Player.Find("Canvas/SceneLock/Lock"));
             s.PlayForFree();
-            Assert.Null(Session.Find("Canvas/SceneLock/Lock"));
+            Assert.Null(Player.Find("Canvas/SceneLock/Lock"));
             Assert.False(TranzitieScript.ClassicTranzitionIsOn);
-            Assert.Equal("Makeup/Hair/0_2", Session.Get<Image>("Canvas/Bride/Dressup0").sprite.name);
-            Assert.Equal("Makeup/0_1", Session.Get<Image>("Canvas/Bride/Face0").sprite.name);
-            Assert.Equal(8, Session.Get<Image>("Canvas/Bride/Face4").sprite.texture.width);
-            Assert.Equal(1, Alpha(Session.Get<Image>("Canvas/Hands/LeftHand/Colour").sprite.texture, 1, 1));
-            Assert.Null(Session.Find("Canvas/Hands/LeftHand/Decorations"));
+            Assert.Equal("Makeup/Hair/0_2", Player.Get<Image>("Canvas/Bride/Dressup0").sprite.name);
+            Assert.Equal("Makeup/0_1", Player.Get<Image>("Canvas/Bride/Face0").sprite.name);
+            Assert.Equal(8, Player.Get<Image>("Canvas/Bride/Face4").sprite.texture.width);
+            Assert.Equal(1, Alpha(Player.Get<Image>("Canvas/Hands/LeftHand/Colour").sprite.texture, 1, 1));
+            Assert.Null(Player.Find("Canvas/Hands/LeftHand/Decorations"));
             Assert.True(M.NailsActiveRight[2].gameObject.activeSelf);
             Assert.Same(M.NailsRightDrawTextures[2], M.NailsActiveRight[2].sprite.texture);
-            Assert.True(Session.Get<Button>("Canvas/Reset").interactable);
+            Assert.True(Player.Get<Button>("Canvas/Reset").interactable);
         }
 
         [Fact]
@@ -69,17 +69,17 @@ namespace Tests
             using var s = Open();
             Category(s, "Colour");
             s.Run("tap " + Items + "3");
-            Assert.Equal("Nails/Tools/0_3", Session.Get<Image>("Canvas/Tools/Colour/Tool/ToolImage").sprite.name);
-            Assert.Equal("Nails/Bottles/0_3", Session.Get<Image>("Canvas/Tools/Colour/Bottle").sprite.name);
-            Assert.Equal("Wobble", Session.Find("Canvas/Tools/Colour").GetComponent<Animator>().CurrentState);
+            Assert.Equal("Nails/Tools/0_3", Player.Get<Image>("Canvas/Tools/Colour/Tool/ToolImage").sprite.name);
+            Assert.Equal("Nails/Bottles/0_3", Player.Get<Image>("Canvas/Tools/Colour/Bottle").sprite.name);
+            Assert.Equal("Wobble", Player.Find("Canvas/Tools/Colour").GetComponent<Animator>().CurrentState);
             s.Run("drag Canvas/Tools/Colour 0 0.75");
             var drawing = M.NailsLeftDrawTextures[0];
-            Assert.Same(drawing, Session.Get<Image>("Canvas/Hands/LeftHand/Colour").sprite.texture);
+            Assert.Same(drawing, Player.Get<Image>("Canvas/Hands/LeftHand/Colour").sprite.texture);
             Assert.Equal(1, Alpha(drawing, 32, 52));
             Assert.Equal(0, Alpha(drawing, 63, 0));
             Assert.True(ParticleManager.instance.currentParticleSystem.isPlaying);
             Assert.Equal(new Vector2(0, -0.5f), (Vector2)ParticleManager.instance.transform.position);
-            Assert.True(Session.Get<Button>("Canvas/Reset").interactable);
+            Assert.True(Player.Get<Button>("Canvas/Reset").interactable);
         }
 
         [Fact]
@@ -88,14 +88,14 @@ namespace Tests
             using var s = Open();
             Category(s, "Decorations");
             Assert.True(TutorialManager.instance.isTutorialOn);
-            Assert.NotNull(Session.Find("Canvas/Tutorial/Dim"));
-            Assert.NotNull(Session.Find("Canvas/Tutorial/Front/Items/Content/Item1"));
-            Assert.Null(Session.Find("Canvas/Tutorial/Close"));
+            Assert.NotNull(Player.Find("Canvas/Tutorial/Dim"));
+            Assert.NotNull(Player.Find("Canvas/Tutorial/Front/Items/Content/Item1"));
+            Assert.Null(Player.Find("Canvas/Tutorial/Close"));
             s.Run("wait 2");
             s.Run("tap Canvas/Tutorial/Close");
             s.Run("wait 0.6");
             Assert.False(TutorialManager.instance.isTutorialOn);
-            Assert.Null(Session.Find("Canvas/Tutorial/Dim"));
+            Assert.Null(Player.Find("Canvas/Tutorial/Dim"));
             Assert.Equal(1, PlayerPrefs.GetInt("TutorialNails"));
 
             s.Run("drag " + Items + "1 -0.75 0.5");
@@ -104,7 +104,7 @@ namespace Tests
             Assert.Equal(1, Alpha(drawing, 160, 384));
             Assert.Equal(0, Alpha(drawing, 256, 416));
             Assert.Equal(new[] { 0, 1, 0, 0, 0 }, SwipeTrail.instance.DrawnNails);
-            Assert.Equal(2000, Session.Find("Canvas/Dummy").transform.localPosition.x);
+            Assert.Equal(2000, Player.Find("Canvas/Dummy").transform.localPosition.x);
             Assert.True(ParticleManager.instance.currentParticleSystem.isPlaying);
         }
 
@@ -115,17 +115,17 @@ namespace Tests
             Category(s, "Colour");
             s.Run("drag Canvas/Tools/Colour 0 0.75");
             s.Run("tap Canvas/ChangeHand");
-            Assert.Null(Session.Find("Canvas/Hands/LeftHand"));
-            Assert.Null(Session.Find("Canvas/Hands/RightHand/Colour"));
-            Assert.Equal("Nails/RightHandButton", Session.Get<Image>("Canvas/ChangeHand").sprite.name);
-            Assert.Equal(-1, Session.Find("Canvas/NailPlacers").transform.localScale.x);
-            Assert.Equal(0.75f, Session.Find("Canvas/NailPlacers/Nail1").transform.position.x, 3);
+            Assert.Null(Player.Find("Canvas/Hands/LeftHand"));
+            Assert.Null(Player.Find("Canvas/Hands/RightHand/Colour"));
+            Assert.Equal("Nails/RightHandButton", Player.Get<Image>("Canvas/ChangeHand").sprite.name);
+            Assert.Equal(-1, Player.Find("Canvas/NailPlacers").transform.localScale.x);
+            Assert.Equal(0.75f, Player.Find("Canvas/NailPlacers/Nail1").transform.position.x, 3);
             s.Run("drag Canvas/Tools/Colour 1 0");
             Assert.NotSame(M.NailsLeftDrawTextures[0], M.NailsRightDrawTextures[0]);
-            Assert.NotNull(Session.Find("Canvas/Hands/RightHand/Colour"));
+            Assert.NotNull(Player.Find("Canvas/Hands/RightHand/Colour"));
             s.Run("tap Canvas/ChangeHand");
-            Assert.Equal(1, Session.Find("Canvas/NailPlacers").transform.localScale.x);
-            Assert.Same(M.NailsLeftDrawTextures[0], Session.Get<Image>("Canvas/Hands/LeftHand/Colour").sprite.texture);
+            Assert.Equal(1, Player.Find("Canvas/NailPlacers").transform.localScale.x);
+            Assert.Same(M.NailsLeftDrawTextures[0], Player.Get<Image>("Canvas/Hands/LeftHand/Colour").sprite.texture);
         }
 
         [Fact]
@@ -141,7 +141,7 @@ namespace Tests
             s.Run("wait 2.5");
             Assert.All(M.NailsLeftDrawTextures, t => Assert.Null(t));
             Assert.All(M.NailsActiveLeft, l => Assert.False(l.gameObject.activeSelf));
-            Assert.False(Session.Get<Button>("Canvas/Reset").interactable);
+            Assert.False(Player.Get<Button>("Canvas/Reset").interactable);
 
             s.Run("tap Canvas/Shuffle");
             s.Run("wait 1");
@@ -171,8 +171,8 @@ namespace Tests
             Assert.Equal(new[] { "NailsLeft0.png", "NailsRight1.png" }, Files(s));
 
             s.Open("Nails");
-            Assert.NotNull(Session.Find("Canvas/Hands/LeftHand/Colour"));
-            Assert.Null(Session.Find("Canvas/Hands/LeftHand/Style"));
+            Assert.NotNull(Player.Find("Canvas/Hands/LeftHand/Colour"));
+            Assert.Null(Player.Find("Canvas/Hands/LeftHand/Style"));
             Assert.True(M.NailsActiveRight[1].gameObject.activeSelf);
             s.Run("tap Canvas/Reset");
             s.Run("wait 2.5");
@@ -189,12 +189,12 @@ namespace Tests
             Category(s, "Decorations");
             s.Run("wait 7");
             Assert.False(TutorialManager.instance.isTutorialOn);
-            Assert.NotNull(Session.Find("Canvas/Items/Content/Item0"));
+            Assert.NotNull(Player.Find("Canvas/Items/Content/Item0"));
             s.Restart();
             s.Open("Nails");
             Category(s, "Decorations");
             Assert.False(TutorialManager.instance.isTutorialOn);
-            Assert.Null(Session.Find("Canvas/Tutorial/Dim"));
+            Assert.Null(Player.Find("Canvas/Tutorial/Dim"));
             s.Run("drag " + Items + "0 0 0.75");
             Assert.Equal(new[] { 0, 0, 1, 0, 0 }, SwipeTrail.instance.DrawnNails);
         }

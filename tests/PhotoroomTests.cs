@@ -15,7 +15,7 @@ namespace Tests
         const string Room = "Canvas/Characters/", List = "Canvas/CharBtnsHolder/CharBtns", Page = "Canvas/Scroll/Content/";
 
         // A small PNG whose red channel is the shade, so that a photo can be told from another.
-        static string Png(Session s, string name, byte shade)
+        static string Png(Player s, string name, byte shade)
         {
             var texture = new Texture2D(4, 4);
             texture.SetPixels32(Enumerable.Repeat(new Color32(shade, 0, 0, 255), 16).ToArray());
@@ -34,23 +34,23 @@ namespace Tests
             return texture;
         }
 
-        static string Sprite(string path) => Session.Get<Image>(path).sprite.name;
-        static float ListX => ((RectTransform)Session.Find(List).transform).anchoredPosition.x;
-        static Button Reset => Session.Get<Button>("Canvas/Reset");
+        static string Sprite(string path) => Player.Get<Image>(path).sprite.name;
+        static float ListX => ((RectTransform)Player.Find(List).transform).anchoredPosition.x;
+        static Button Reset => Player.Get<Button>("Canvas/Reset");
 
         // Photos written by the photo room, oldest first, as DataManager keeps them.
-        static List<string> Album(Session s, params byte[] shades)
+        static List<string> Album(Player s, params byte[] shades)
         {
             DataManager.instance.AlbumPaths = shades.Select((shade, i) => Png(s, "Photo" + i, shade)).ToList();
             return DataManager.instance.AlbumPaths.ToList();
         }
 
-        static List<string> Pages => Session.Find("Canvas/Scroll/Content").transform.Cast<Transform>().Select(t => t.name).ToList();
+        static List<string> Pages => Player.Find("Canvas/Scroll/Content").transform.Cast<Transform>().Select(t => t.name).ToList();
 
         [Fact]
         public void PhotoroomShowsWhatEverySceneSaved()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Game.Quit();
             File.WriteAllText(Path.Combine(s.Save, "BrideDressup.txt"), "3,-1,2,-1,-1,-1,-1,-1,-1,-1,-1,-1\n");
             File.WriteAllText(Path.Combine(s.Save, "BrideMakeup.txt"), "-1,4,-1,-1,-1,-1,-1,-1\n");
@@ -64,18 +64,18 @@ namespace Tests
 
             string bride = Room + "Mireasa/";
             Assert.Equal(new[] { "Bride/0_3", "Bride/1_default", "Bride/2_2" }, new[] { 0, 1, 2 }.Select(i => Sprite(bride + "Dressup" + i)));
-            Assert.Null(Session.Find(bride + "Dressup3"));
+            Assert.Null(Player.Find(bride + "Dressup3"));
             Assert.Equal("Makeup/0_default", Sprite(bride + "Makeup0"));
             Assert.Equal("Bride/Makeup/1_4", Sprite(bride + "Makeup1"));
             Assert.Equal("Makeup/2_default", Sprite(bride + "Makeup2"));
-            Assert.Equal(200, Shade(Session.Get<Image>(bride + "Makeup3").sprite.texture));
-            Assert.Null(Session.Find(bride + "Makeup6"));
-            Assert.Equal(100, Shade(Session.Get<Image>(bride + "Hand/Nail0").sprite.texture));
-            Assert.Null(Session.Find(bride + "Hand/Nail1"));
+            Assert.Equal(200, Shade(Player.Get<Image>(bride + "Makeup3").sprite.texture));
+            Assert.Null(Player.Find(bride + "Makeup6"));
+            Assert.Equal(100, Shade(Player.Get<Image>(bride + "Hand/Nail0").sprite.texture));
+            Assert.Null(Player.Find(bride + "Hand/Nail1"));
 
             Assert.Equal("Ring/Front/1_2", Sprite(bride + "Ring"));
             Assert.Equal("Ring/BigStones/3", Sprite(bride + "Ring/BigStone"));
-            var stones = Session.Find(bride + "Ring/SmallStones").transform.Cast<Transform>().ToList();
+            var stones = Player.Find(bride + "Ring/SmallStones").transform.Cast<Transform>().ToList();
             Assert.Equal(new[] { "Ring/SmallStones/2", "Ring/SmallStones/4" }, stones.Select(t => t.GetComponent<Image>().sprite.name));
             Assert.Equal(new Vector3(10, 20, 0), stones[0].localPosition);
             Assert.Equal(1.5f, stones[0].localScale.x);
@@ -93,7 +93,7 @@ namespace Tests
         [Fact]
         public void CharacterButtonOpensTheListAndTheLastShownCharacterStays()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Open("Photoroom");
             Assert.Equal(-180, ListX);
             s.Run("tap Canvas/CharBtn");
@@ -102,15 +102,15 @@ namespace Tests
 
             s.Run("tap " + List + "/MireBtn");
             s.Run("tap " + List + "/Pers2Btn");
-            Assert.Null(Session.Find(Room + "Mire"));
-            Assert.Null(Session.Find(Room + "Pers2"));
-            Assert.Null(Session.Get<Image>(List + "/MireBtn").material);
+            Assert.Null(Player.Find(Room + "Mire"));
+            Assert.Null(Player.Find(Room + "Pers2"));
+            Assert.Null(Player.Get<Image>(List + "/MireBtn").material);
             s.Run("tap " + List + "/MireasaBtn");
-            Assert.NotNull(Session.Find(Room + "Mireasa"));
-            Assert.NotNull(Session.Get<Image>(List + "/MireasaBtn").material);
+            Assert.NotNull(Player.Find(Room + "Mireasa"));
+            Assert.NotNull(Player.Get<Image>(List + "/MireasaBtn").material);
             s.Run("tap " + List + "/MireBtn");
-            Assert.NotNull(Session.Find(Room + "Mire"));
-            Assert.NotNull(Session.Get<Image>(List + "/MireBtn").material);
+            Assert.NotNull(Player.Find(Room + "Mire"));
+            Assert.NotNull(Player.Get<Image>(List + "/MireBtn").material);
 
             s.Run("tap Canvas/CharBtn");
             s.Run("wait 0.6");
@@ -120,13 +120,13 @@ namespace Tests
         [Fact]
         public void TappingTheRingZoomsInWhileTheRestFadesAndDoneZoomsOutBeforeLeaving()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Open("Photoroom");
             s.Run("tap Canvas/CharBtn");
             s.Run("wait 0.6");
             var camera = Camera.main;
-            var ring = Session.Find(Room + "Mireasa/Ring").transform.position;
-            var groom = Session.Get<Image>(Room + "Mire");
+            var ring = Player.Find(Room + "Mireasa/Ring").transform.position;
+            var groom = Player.Get<Image>(Room + "Mire");
 
             s.Run("tap " + Room + "Mireasa/Ring");
             s.Run("wait 0.4");
@@ -154,7 +154,7 @@ namespace Tests
         [Fact]
         public void ResetClearsEverySaveAndDrawingAndOpensTheMakeupScene()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Game.Quit();
             File.WriteAllText(Path.Combine(s.Save, "BrideDressup.txt"), "3,-1,2,-1,-1,-1,-1,-1,-1,-1,-1,-1\n");
             File.WriteAllText(Path.Combine(s.Save, "BrideMakeup.txt"), "-1,4,-1,-1,-1,-1,-1,-1\n");
@@ -189,7 +189,7 @@ namespace Tests
         [Fact]
         public void ResetIsDisabledOnlyWhenTheNailProductSlotsAreEmptyToo()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Open("Photoroom");
             Assert.Equal("0,0,-1,0,0,-1", s.File("Nails.txt").Trim());
             Assert.True(Reset.interactable);
@@ -209,23 +209,23 @@ namespace Tests
         [Fact]
         public void SnapShotShowsThePhotoAndKeepingItAddsItToTheAlbum()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Open("Photoroom");
             s.Run("tap Canvas/SnapShot");
-            var photo = Session.Get<Image>("Canvas/ScreenShotFrame/Holder/Photo").sprite.texture;
+            var photo = Player.Get<Image>("Canvas/ScreenShotFrame/Holder/Photo").sprite.texture;
             Assert.Equal((720, 1280), (photo.width, photo.height));
 
             s.Run("tap Canvas/ScreenShotFrame/Holder/Keep");
-            Assert.Null(Session.Find("Canvas/ScreenShotFrame/Holder"));
+            Assert.Null(Player.Find("Canvas/ScreenShotFrame/Holder"));
             var kept = Path.Combine(s.Save, "Photo0.png");
             Assert.Equal(new[] { kept }, DataManager.instance.AlbumPaths);
             Assert.Equal(720, Read(kept).width);
 
             s.Run("tap Canvas/SnapShot");
-            Assert.NotNull(Session.Find("Canvas/ScreenShotFrame/Holder"));
+            Assert.NotNull(Player.Find("Canvas/ScreenShotFrame/Holder"));
             s.Run("key Escape");
-            Assert.Null(Session.Find("Canvas/ScreenShotFrame/Holder"));
-            Assert.Null(Session.Find("Canvas/LeavePanel/BG"));
+            Assert.Null(Player.Find("Canvas/ScreenShotFrame/Holder"));
+            Assert.Null(Player.Find("Canvas/LeavePanel/BG"));
             s.Run("tap Canvas/SnapShot");
             s.Run("tap Canvas/ScreenShotFrame/Holder/Close");
             Assert.Equal(new[] { kept }, DataManager.instance.AlbumPaths);
@@ -235,16 +235,16 @@ namespace Tests
         [Fact]
         public void AlbumShowsNewestFirstAndDeletesAPhotoOnlyOnYes()
         {
-            using var s = new Session();
+            using var s = new Player();
             var paths = Album(s, 10, 20, 30);
             s.Open("Album");
             Assert.Equal(new[] { "Photo2", "Photo1", "Photo0" }, Pages);
-            Assert.Equal(30, Shade(Session.Get<Image>(Page + "Photo2/Foto").sprite.texture));
+            Assert.Equal(30, Shade(Player.Get<Image>(Page + "Photo2/Foto").sprite.texture));
 
             s.Run("tap " + Page + "Photo2/Delete");
-            Assert.NotNull(Session.Find("Canvas/DeletePhotoPanel/Panel"));
+            Assert.NotNull(Player.Find("Canvas/DeletePhotoPanel/Panel"));
             s.Run("tap Canvas/DeletePhotoPanel/Panel/No");
-            Assert.Null(Session.Find("Canvas/DeletePhotoPanel/Panel"));
+            Assert.Null(Player.Find("Canvas/DeletePhotoPanel/Panel"));
             s.Run("tap " + Page + "Photo2/Delete");
             s.Run("tap Canvas/DeletePhotoPanel/Panel/Close");
             Assert.Equal(3, Pages.Count);
@@ -255,7 +255,7 @@ namespace Tests
             Assert.Equal(new[] { "Photo1", "Photo0" }, Pages);
             Assert.False(File.Exists(paths[2]));
             Assert.Equal(new[] { paths[0], paths[1] }, DataManager.instance.AlbumPaths);
-            Assert.Equal(new[] { 0, 1 }, new[] { "Photo1", "Photo0" }.Select(p => Session.Get<AlbumFotoScript>(Page + p).Index));
+            Assert.Equal(new[] { 0, 1 }, new[] { "Photo1", "Photo0" }.Select(p => Player.Get<AlbumFotoScript>(Page + p).Index));
 
             s.Run("tap " + Page + "Photo1/Delete");
             s.Run("tap Canvas/DeletePhotoPanel/Panel/Yes");
@@ -269,25 +269,25 @@ namespace Tests
         [Fact]
         public void SaveToGalleryAsksPermissionWritesTheShownPhotoAndWaitsForTheScroll()
         {
-            using var s = new Session();
+            using var s = new Player();
             Album(s, 10, 20);
             s.Open("Album");
-            var save = Session.Get<Button>("Canvas/SaveToGallery");
+            var save = Player.Get<Button>("Canvas/SaveToGallery");
             string gallery = Path.Combine(s.Save, "Gallery");
 
             s.Run("tap Canvas/SaveToGallery");
             var answer = s.Run("wait 1");
             Assert.Contains("permission asked: WRITE_EXTERNAL_STORAGE", answer);
             Assert.Equal(20, Shade(Path.Combine(gallery, "Photo0.png")));
-            Assert.Equal("The photo is in your gallery.", Session.Get<Text>("Canvas/AndroidDialog/BG/Dialog/Message").text);
+            Assert.Equal("The photo is in your gallery.", Player.Get<Text>("Canvas/AndroidDialog/BG/Dialog/Message").text);
             s.Run("tap Canvas/AndroidDialog/BG/Dialog/Close");
-            Assert.Null(Session.Find("Canvas/AndroidDialog/BG"));
+            Assert.Null(Player.Find("Canvas/AndroidDialog/BG"));
 
             s.Run("drag Canvas/Scroll -2.5 0");
             Assert.False(save.interactable);
             s.Run("wait 1");
             Assert.True(save.interactable);
-            Assert.Equal(1, Session.Get<HorizontalScrollSnap>("Canvas/Scroll").CurrentPage);
+            Assert.Equal(1, Player.Get<HorizontalScrollSnap>("Canvas/Scroll").CurrentPage);
             s.Run("tap Canvas/SaveToGallery");
             Assert.DoesNotContain("permission asked", s.Run("wait 1"));
             Assert.Equal(10, Shade(Path.Combine(gallery, "Photo1.png")));
@@ -296,7 +296,7 @@ namespace Tests
         [Fact]
         public void AlbumFileIsWrittenOnQuitAndRemovedWhenTheAlbumIsEmpty()
         {
-            using var s = new Session();
+            using var s = new Player();
             var paths = Album(s, 10);
             s.Restart();
             Assert.Equal(paths[0], s.File("ScreenShoot.txt").Trim());
@@ -314,10 +314,10 @@ namespace Tests
         [Fact]
         public void DeletingTheShownPageKeepsThePageIndexInTheAlbum()
         {
-            using var s = new Session();
+            using var s = new Player();
             Album(s, 10, 20, 30);
             s.Open("Album");
-            var snap = Session.Get<HorizontalScrollSnap>("Canvas/Scroll");
+            var snap = Player.Get<HorizontalScrollSnap>("Canvas/Scroll");
             s.Run("drag Canvas/Scroll -2.5 0");
             s.Run("wait 1");
             s.Run("drag Canvas/Scroll -2.5 0");

@@ -13,23 +13,23 @@ namespace Tests
     {
         const string Items = "Canvas/SecondaryButtons/Scroll/Content/", Options = "Canvas/StoneOptions/Panel/";
 
-        static Session OpenRing()
+        static Player OpenRing()
         {
-            var s = new Session();
+            var s = new Player();
             s.Open("Ring");
             s.PlayForFree();
             return s;
         }
 
         // The small stones' category; the first time, its tutorial runs to its end.
-        static void SmallStones(Session s, bool tutorial = true)
+        static void SmallStones(Player s, bool tutorial = true)
         {
             s.Run("tap Canvas/MainButtons/SmallStones");
             s.Run(tutorial ? "wait 6" : "wait 1.1");
         }
 
         // Drags a small stone from the bar to the stones' point x,y; a placed stone's options panel slides in.
-        static void Drop(Session s, int item, float x, float y, string bar = Items)
+        static void Drop(Player s, int item, float x, float y, string bar = Items)
         {
             s.Run($"drag {bar}Item{item} {x / 128} {2.5f + y / 128}");
             s.Run("wait 0.4");
@@ -41,7 +41,7 @@ namespace Tests
         // Press and hold: the pointer stays on the button for the drag's frames.
         static string Hold(string path)
         {
-            var p = Session.Find(path).transform.position;
+            var p = Player.Find(path).transform.position;
             return $"drag {path} {p.x} {p.y}";
         }
 
@@ -51,7 +51,7 @@ namespace Tests
             public int GetHashCode(float f) => 0;
         }
 
-        static string Sprite(string path) => Session.Get<Image>(path).sprite.name;
+        static string Sprite(string path) => Player.Get<Image>(path).sprite.name;
         static RingManager Ring => RingManager.instance;
 
         static SmallStoneScript[] Stones() =>
@@ -60,7 +60,7 @@ namespace Tests
         [Fact]
         public void OpensBehindTheLoadingTransitionWithTheSavedRingAndItsStones()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Game.Quit();
             File.WriteAllText(Path.Combine(s.Save, "Ring.txt"), "2\n1\n4\n64,-32,2,1.25,30\n-80,-30,5,0.75,0\n");
             s.Start();
@@ -83,64 +83,64 @@ namespace Tests
             Assert.Equal(1.25f, stones[0].transform.localScale.x);
             Assert.Equal(30, stones[0].transform.rotation.eulerAngles.z, 3);
             Assert.Equal("Ring/SmallStones/5", stones[1].GetComponent<Image>().sprite.name);
-            Assert.True(Session.Get<Button>("Canvas/Reset").interactable);
+            Assert.True(Player.Get<Button>("Canvas/Reset").interactable);
         }
 
         [Fact]
         public void ShapeColourAndBigStoneChangeTheRingAndTappingAgainClears()
         {
             using var s = OpenRing();
-            Assert.False(Session.Get<Button>("Canvas/Reset").interactable);
+            Assert.False(Player.Get<Button>("Canvas/Reset").interactable);
             s.Run("tap Canvas/MainButtons/Shape");
             s.Run("wait 0.6");
             s.Run($"tap {Items}Item3");
             Assert.Equal("Ring/Front/3_0", Sprite("Canvas/Ring/RingTop"));
-            Assert.Same(RingMainButtonController.instance.OnMaterial, Session.Get<Image>("Canvas/MainButtons/Shape").material);
+            Assert.Same(RingMainButtonController.instance.OnMaterial, Player.Get<Image>("Canvas/MainButtons/Shape").material);
 
             s.Run("tap Canvas/MainButtons/Color");
             s.Run("wait 1.1");
-            Assert.Null(Session.Find(Items + "Glow"));
+            Assert.Null(Player.Find(Items + "Glow"));
             s.Run($"tap {Items}Item2");
             Assert.Equal("Ring/Front/3_2", Sprite("Canvas/Ring/RingTop"));
             Assert.Equal("Ring/Back/3_2", Sprite("Canvas/Ring/RingBase"));
-            Assert.Equal(Session.Find(Items + "Item2").transform.position, Session.Find(Items + "Glow").transform.position);
-            Assert.True(Session.Get<Button>("Canvas/Reset").interactable);
+            Assert.Equal(Player.Find(Items + "Item2").transform.position, Player.Find(Items + "Glow").transform.position);
+            Assert.True(Player.Get<Button>("Canvas/Reset").interactable);
             s.Run($"tap {Items}Item2");
             Assert.Equal("Ring/Front/3_0", Sprite("Canvas/Ring/RingTop"));
-            Assert.Null(Session.Find(Items + "Glow"));
+            Assert.Null(Player.Find(Items + "Glow"));
 
             s.Run("tap Canvas/MainButtons/BigStone");
             s.Run("wait 1.1");
             s.Run($"tap {Items}Item5");
             Assert.Equal("Ring/BigStones/5", Sprite("Canvas/Ring/RingStoneBig"));
             s.Run($"tap {Items}Item5");
-            Assert.Null(Session.Find("Canvas/Ring/RingStoneBig"));
+            Assert.Null(Player.Find("Canvas/Ring/RingStoneBig"));
             Assert.Equal(0, Ring.RingStoneBigLS);
 
             // The locked items open their unlock panels instead.
             s.Run($"tap {Items}Item8");
-            Assert.NotNull(Session.Find("Canvas/UnlockPanels/BG/Shop"));
-            Assert.Null(Session.Find("Canvas/Ring/RingStoneBig"));
+            Assert.NotNull(Player.Find("Canvas/UnlockPanels/BG/Shop"));
+            Assert.Null(Player.Find("Canvas/Ring/RingStoneBig"));
         }
 
         [Fact]
         public void SmallStonesShowTheTutorialOnceThenDropOntoTheRing()
         {
             using var s = OpenRing();
-            int ringIndex = Session.Find("Canvas/Ring").transform.GetSiblingIndex();
+            int ringIndex = Player.Find("Canvas/Ring").transform.GetSiblingIndex();
             s.Run("tap Canvas/MainButtons/SmallStones");
             s.Run("wait 1.2");
             Assert.True(TutorialManager.instance.isTutorialOn);
-            Assert.NotNull(Session.Find("Canvas/Tutorial/InactiveParent/Ring"));
+            Assert.NotNull(Player.Find("Canvas/Tutorial/InactiveParent/Ring"));
             Assert.Contains("went to Canvas/Tutorial/BlackFade", s.Run("tap Canvas/MainButtons/Shape"));
             Drop(s, 2, 0, 0, "Canvas/Tutorial/InactiveParent/SecondaryButtons/Scroll/Content/");
             Assert.Empty(Stones());
             s.Run("wait 1");
-            Assert.NotNull(Session.Find("Canvas/Tutorial/CloseAnimationBtn"));
+            Assert.NotNull(Player.Find("Canvas/Tutorial/CloseAnimationBtn"));
             s.Run("wait 4");
             Assert.False(TutorialManager.instance.isTutorialOn);
-            Assert.Null(Session.Find("Canvas/Tutorial/BlackFade"));
-            Assert.Equal(ringIndex, Session.Find("Canvas/Ring").transform.GetSiblingIndex());
+            Assert.Null(Player.Find("Canvas/Tutorial/BlackFade"));
+            Assert.Equal(ringIndex, Player.Find("Canvas/Ring").transform.GetSiblingIndex());
             Assert.Equal(1, PlayerPrefs.GetInt("TutorialRing"));
 
             s.Run("tap Canvas/MainButtons/Shape");
@@ -198,7 +198,7 @@ namespace Tests
             Assert.Equal(0, Stones().Single().index);
             Assert.Null(OptiuniPietreController.instance.CurrentPiatra);
             s.Run("wait 0.4");
-            Assert.Null(Session.Find("Canvas/StoneOptions/Panel"));
+            Assert.Null(Player.Find("Canvas/StoneOptions/Panel"));
         }
 
         [Fact]
@@ -218,9 +218,9 @@ namespace Tests
             s.Run("wait 1.1");
             Assert.Empty(Stones());
             Assert.Equal("Ring/Front/0_0", Sprite("Canvas/Ring/RingTop"));
-            Assert.Null(Session.Find("Canvas/Ring/RingStoneBig"));
-            Assert.False(Session.Get<Button>("Canvas/Reset").interactable);
-            Assert.Null(Session.Find("Canvas/StoneOptions/Panel"));
+            Assert.Null(Player.Find("Canvas/Ring/RingStoneBig"));
+            Assert.False(Player.Get<Button>("Canvas/Reset").interactable);
+            Assert.Null(Player.Find("Canvas/StoneOptions/Panel"));
             s.Run("wait 1");
 
             s.Run("tap Canvas/Shuffle");

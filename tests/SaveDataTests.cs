@@ -12,7 +12,7 @@ namespace Tests
         [Fact]
         public void DataManagerWritesItsFilesAndReadsThemBack()
         {
-            using var s = new Session();
+            using var s = new Player();
             var data = DataManager.instance;
             data.Data[4][7] = 3;
             data.Ring.ColorIndex = 2;
@@ -42,7 +42,7 @@ namespace Tests
         [Fact]
         public void LocksComeFromTheBundledListThenFromTheSavedFile()
         {
-            using var s = new Session();
+            using var s = new Player();
             var items = IAPDataManager.instance.IAPData;
             Assert.Equal(new[] { 16, 24, 16, 16, 6, 8 }, items.ConvertAll(row => row.Count));
             Assert.All(items, row => Assert.All(row, item => Assert.True(item.isLocked)));
@@ -66,7 +66,7 @@ namespace Tests
         [Fact]
         public void LockTypeAndStatusFollowThePurchases()
         {
-            using var s = new Session();
+            using var s = new Player();
             var iap = IAPDataManager.instance;
             Assert.Equal(LockTypes.Rewarded, iap.GetLockType(0, 2, 7));
             Assert.Equal(LockTypes.InApp, iap.GetLockType(0, 2, 8));

@@ -13,14 +13,14 @@ namespace Tests
         const string Panels = "Canvas/UnlockPanels/BG/";
         const string BrideItems = "Canvas/Items/List/Viewport/Content/";
 
-        static void Choose(Session s, int category)
+        static void Choose(Player s, int category)
         {
             s.Run("tap Canvas/Categories/Content/Page0/Category" + category);
             s.Run("wait 1");
         }
 
         // The bride's first category, scrolled down to its two locked items, 6 and 7.
-        static void LockedBrideItems(Session s)
+        static void LockedBrideItems(Player s)
         {
             s.Open("Bride");
             Choose(s, 0);
@@ -31,12 +31,12 @@ namespace Tests
             }
         }
 
-        static void Buy(string path) => Session.Get<IAPButton>(path).CompletePurchase();
+        static void Buy(string path) => Player.Get<IAPButton>(path).CompletePurchase();
 
         [Fact]
         public void LeavingTheMenuShowsAnInterstitialAfterFiveClicks()
         {
-            using var s = new Session();
+            using var s = new Player();
             var answer = s.Open("Groom");
             Assert.Contains("interstitial ad shown", answer);
             Assert.Contains("now in scene 3 DressupMire", answer);
@@ -56,30 +56,30 @@ namespace Tests
         [Fact]
         public void LockedSceneOpensBehindItsLockUntilItsVideoIsWatched()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Open("Bridesmaid");
             Assert.True(SceneLockScript.instance.isOn);
-            Assert.NotNull(Session.Find(Panels + "ShopPlayForFree"));
+            Assert.NotNull(Player.Find(Panels + "ShopPlayForFree"));
             s.Run("tap " + Panels + "ShopPlayForFree/PlayForFree");
             s.Run("tap " + Panels + "SeeRewarded/No");
             s.Run("wait 1");
-            Assert.NotNull(Session.Find("Canvas/SceneLock/Lock"));
-            Assert.NotNull(Session.Find(Panels + "ShopPlayForFree"));
+            Assert.NotNull(Player.Find("Canvas/SceneLock/Lock"));
+            Assert.NotNull(Player.Find(Panels + "ShopPlayForFree"));
 
             Assert.Contains("rewarded video shown", s.PlayForFree());
-            Assert.Null(Session.Find("Canvas/SceneLock/Lock"));
-            Assert.Null(Session.Find(Panels));
+            Assert.Null(Player.Find("Canvas/SceneLock/Lock"));
+            Assert.Null(Player.Find(Panels));
             Assert.False(SceneLockScript.instance.isOn);
 
             s.Restart();
             s.Open("Bridesmaid");
-            Assert.Null(Session.Find("Canvas/SceneLock/Lock"));
+            Assert.Null(Player.Find("Canvas/SceneLock/Lock"));
         }
 
         [Fact]
         public void ClosingThePlayForFreeOfferReturnsToTheMenu()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Open("Bridesmaid");
             s.Run("tap " + Panels + "ShopPlayForFree/Close");
             s.Run("wait 3");
@@ -89,10 +89,10 @@ namespace Tests
         [Fact]
         public void OfflineTheVideoOffersNoInternetAndLeadsBackToTheMenu()
         {
-            using var s = new Session(offline: true);
+            using var s = new Player(offline: true);
             s.Open("Bridesmaid");
             s.PlayForFree();
-            Assert.NotNull(Session.Find(Panels + "NoInternet"));
+            Assert.NotNull(Player.Find(Panels + "NoInternet"));
             s.Run("tap " + Panels + "NoInternet/Ok");
             s.Run("wait 3");
             Assert.Equal("scene 0 Menu", s.Run("scene"));
@@ -101,7 +101,7 @@ namespace Tests
         [Fact]
         public void WithNoVideoLoadedTheNotAvailablePanelLeadsBack()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Game.Quit();
             File.WriteAllText(Path.Combine(s.Save, "Settings.txt"), "0\n-1\n1\n1\n");
             s.Start();
@@ -113,22 +113,22 @@ namespace Tests
             s.Open("Bridesmaid");
             Assert.False(RewardedControl.rewardBasedVideo.IsLoaded());
             s.PlayForFree();
-            Assert.NotNull(Session.Find(Panels + "VideoNotAvailable"));
+            Assert.NotNull(Player.Find(Panels + "VideoNotAvailable"));
             s.Run("tap " + Panels + "VideoNotAvailable/Ok");
-            Assert.NotNull(Session.Find(Panels + "SeeRewarded"));
+            Assert.NotNull(Player.Find(Panels + "SeeRewarded"));
             Assert.True(SceneLockScript.instance.isOn);
         }
 
         [Fact]
         public void RewardedItemUnlocksForGoodAfterItsVideo()
         {
-            using var s = new Session();
+            using var s = new Player();
             LockedBrideItems(s);
             s.Run("tap " + BrideItems + "Item6");
-            Assert.Equal("Bride/Buttons/0_6", Session.Get<Image>(Panels + "ItemWithImage/Item").sprite.name);
+            Assert.Equal("Bride/Buttons/0_6", Player.Get<Image>(Panels + "ItemWithImage/Item").sprite.name);
             Assert.Contains("rewarded video shown", s.Run("tap " + Panels + "ItemWithImage/Watch") + s.Run("wait 1"));
-            Assert.Null(Session.Find(BrideItems + "Item6/Lock"));
-            Assert.Null(Session.Find(Panels));
+            Assert.Null(Player.Find(BrideItems + "Item6/Lock"));
+            Assert.Null(Player.Find(Panels));
             s.Run("tap " + BrideItems + "Item6");
             Assert.Equal(6, DressupManager.instance.LocalSave[0]);
 
@@ -140,39 +140,39 @@ namespace Tests
         [Fact]
         public void InAppItemOpensTheShopAndOfflineItemsSayNoInternet()
         {
-            using (var s = new Session())
+            using (var s = new Player())
             {
                 LockedBrideItems(s);
                 s.Run("tap " + BrideItems + "Item7");
-                Assert.NotNull(Session.Find(Panels + "Shop"));
+                Assert.NotNull(Player.Find(Panels + "Shop"));
                 Assert.Contains("purchase of full not paid", s.Run("tap " + Panels + "Shop/UnlockAll"));
                 Assert.Equal(0, PlayerPrefs.GetInt("full"));
                 Assert.Equal(-1, DressupManager.instance.LocalSave[0]);
             }
-            using (var s = new Session(offline: true))
+            using (var s = new Player(offline: true))
             {
                 LockedBrideItems(s);
                 s.Run("tap " + BrideItems + "Item6");
-                Assert.NotNull(Session.Find(Panels + "NoInternet"));
-                Assert.Null(Session.Find(Panels + "ItemWithImage"));
+                Assert.NotNull(Player.Find(Panels + "NoInternet"));
+                Assert.Null(Player.Find(Panels + "ItemWithImage"));
             }
         }
 
         [Fact]
         public void BuyingTheFullGameUnlocksEverythingAndRemovesTheAds()
         {
-            using var s = new Session();
+            using var s = new Player();
             LockedBrideItems(s);
             s.Run("tap " + BrideItems + "Item7");
             Buy(Panels + "Shop/UnlockAll");
-            Assert.Null(Session.Find(BrideItems + "Item6/Lock"));
-            Assert.Null(Session.Find(BrideItems + "Item7/Lock"));
+            Assert.Null(Player.Find(BrideItems + "Item6/Lock"));
+            Assert.Null(Player.Find(BrideItems + "Item7/Lock"));
             Assert.False(BannerControl.bannerView.IsShown);
             foreach (var path in new[] { "Shop/UnlockAll", "Shop/NoAds" })
             {
-                Assert.Null(Session.Find(Panels + path + "/Price"));
-                Assert.NotNull(Session.Find(Panels + path + "/Bought"));
-                Assert.False(Session.Get<Button>(Panels + path).interactable);
+                Assert.Null(Player.Find(Panels + path + "/Price"));
+                Assert.NotNull(Player.Find(Panels + path + "/Bought"));
+                Assert.False(Player.Get<Button>(Panels + path).interactable);
             }
             s.Run("tap " + Panels + "Shop/Close");
             s.Run("tap " + BrideItems + "Item7");
@@ -184,24 +184,24 @@ namespace Tests
             var answer = s.Open("Bridesmaid");
             Assert.DoesNotContain("interstitial", answer);
             Assert.DoesNotContain("banner ad shown", answer);
-            Assert.Null(Session.Find("Canvas/SceneLock/Lock"));
+            Assert.Null(Player.Find("Canvas/SceneLock/Lock"));
         }
 
         [Fact]
         public void NoAdsRemovesAdsFreesRewardedItemsAndOpensLockedScenes()
         {
-            using var s = new Session();
+            using var s = new Player();
             s.Run("tap Canvas/Cover/Play");
             s.Run("wait 2");
             s.Run("tap Canvas/LS/Shop");
             Buy(Panels + "Shop/NoAds");
             Assert.Equal(0, PlayerPrefs.GetInt("full"));
-            Assert.NotNull(Session.Find(Panels + "Shop/UnlockAll/Price"));
-            Assert.NotNull(Session.Find(Panels + "Shop/NoAds/Bought"));
+            Assert.NotNull(Player.Find(Panels + "Shop/UnlockAll/Price"));
+            Assert.NotNull(Player.Find(Panels + "Shop/NoAds/Bought"));
             var answer = s.Run("tap " + Panels + "Shop/Close") + s.Open("Bridesmaid");
             Assert.DoesNotContain("banner ad shown", answer);
             Assert.DoesNotContain("interstitial", answer);
-            Assert.Null(Session.Find("Canvas/SceneLock/Lock"));
+            Assert.Null(Player.Find("Canvas/SceneLock/Lock"));
             Assert.False(IAPDataManager.instance.GetStatus(7, 0, -1));
             Assert.True(IAPDataManager.instance.GetStatus(8, 0, -1));
         }
@@ -209,7 +209,7 @@ namespace Tests
         [Fact]
         public void PurchaseIdsFromTheStoreApplyOnlyBeforeABuy()
         {
-            using var s = new Session();
+            using var s = new Player();
             var shop = UnlockItemPanelManager.instance;
             shop.OnPurchaseComplete("gems");
             Assert.Contains("error: wrong purchase id", s.Run("scene"));
@@ -223,7 +223,7 @@ namespace Tests
         [Fact]
         public void BannerShowsOnlyWhenNothingCoversIt()
         {
-            using var s = new Session();
+            using var s = new Player();
             Assert.NotNull(BannerControl.bannerView);
             Assert.False(BannerControl.bannerView.IsShown);
             BannerControl.ShowBannerAd();
@@ -256,7 +256,7 @@ namespace Tests
         [Fact]
         public void BannerThatFailedToLoadOfflineIsNotAskedForAgain()
         {
-            using var s = new Session(offline: true);
+            using var s = new Player(offline: true);
             var failed = BannerControl.bannerView;
             s.Run("tap Canvas/Cover/Play");
             s.Run("wait 2");

@@ -10,12 +10,12 @@ using Xunit;
 namespace Tests
 {
     // The game started as the player starts it, on a new save folder, driven through the start's commands.
-    public sealed class Session : IDisposable
+    public sealed class Player : IDisposable
     {
         public readonly string Save = Path.Combine(Path.GetTempPath(), "wedding-tests", Guid.NewGuid().ToString("N"));
         public Game Game { get; private set; }
 
-        public Session(bool offline = false) => Start(offline);
+        public Player(bool offline = false) => Start(offline);
 
         public string Start(bool offline = false)
         {
