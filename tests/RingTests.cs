@@ -35,6 +35,13 @@ namespace Tests
             s.Run("wait 0.4");
         }
 
+        // The bar shows five items: the arrows move it to the last ones and back.
+        static void Scroll(Player s, string arrow)
+        {
+            s.Run("tap Canvas/SecondaryButtons/" + arrow);
+            s.Run("wait 0.5");
+        }
+
         // The pointer goes through screen points, so positions are kept to a few millionths.
         static void Near(Vector3 expected, Vector3 actual) => Assert.True((expected - actual).magnitude < 1e-3f, $"{expected} != {actual}");
 
@@ -118,6 +125,7 @@ namespace Tests
             Assert.Equal(0, Ring.RingStoneBigLS);
 
             // The locked items open their unlock panels instead.
+            Scroll(s, "Right");
             s.Run($"tap {Items}Item8");
             Assert.NotNull(Player.Find("Canvas/UnlockPanels/BG/Shop"));
             Assert.Null(Player.Find("Canvas/Ring/RingStoneBig"));
@@ -276,9 +284,11 @@ namespace Tests
             using var s = OpenRing();
             SmallStones(s);
             Drop(s, 1, -80, -30);
+            Scroll(s, "Right");
             Drop(s, 6, 16, -8);
             s.Run($"tap {Options}ZoomOut");
             s.Run($"tap {Options}RotateLeft");
+            Scroll(s, "Left");
             Drop(s, 3, 100, -40);
             s.Run("drag Canvas/Ring/RingStoneSmallParent/SmallStone 2.1875 0.78125");
             s.Run("tap Canvas/Done");

@@ -34,6 +34,7 @@ namespace Host.Scenes
                 s.vertical = false;
             });
             var snap = scrollImage.gameObject.Add<HorizontalScrollSnap>();
+            scrollImage.gameObject.Add<RectMask2D>();
             var auxContent = Ui.Node("AuxContent", canvas, 0, 60, PageWidth, PageHeight).transform;
             var saveToGallery = Ui.Button("SaveToGallery", canvas, 0, -520, 240, 120);
             Shared.Done(canvas);

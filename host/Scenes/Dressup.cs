@@ -84,6 +84,7 @@ namespace Host.Scenes
             var items = Ui.Image("Items", canvas, "Dressup/ItemsPanel", 560, 40, 180, 800);
             var list = Ui.Node("List", items.transform, 0, 0, 160, 600).Add<ScrollRect>(r => r.horizontal = false);
             var viewport = Ui.Node("Viewport", list.transform, 0, 0, 160, 600);
+            viewport.Add<RectMask2D>();
             var glow = Ui.Image("Glow", viewport.transform, "Dressup/Glow", 0, 225, 150, 150, false);
             glow.raycastTarget = false;
             var content = (RectTransform)Ui.Node("Content", viewport.transform, 0, 0, 160, 150 * data.CategoryNo).transform;
@@ -147,6 +148,7 @@ namespace Host.Scenes
             var bar = Ui.Image("Categories", canvas, "Dressup/CategoriesBar", 0, -560, 720, 160);
             var pages = (RectTransform)Ui.Node("Content", bar.transform, 0, 0, 720 * ((categories + 3) / 4), 160).transform;
             bar.gameObject.Add<ScrollRect>(r => { r.content = pages; r.vertical = false; });
+            bar.gameObject.Add<RectMask2D>();
             var scroll = bar.gameObject.Add<HorizontalScrollSnap>();
             var mainButtons = new List<MainButtonDelegateDressup>();
             for (int i = 0; i < categories; i++)

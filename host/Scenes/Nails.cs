@@ -93,6 +93,7 @@ namespace Host.Scenes
         static SecondaryButtonsNavigation Navigation(Transform items, Transform content)
         {
             var scroll = items.gameObject.Add<ScrollRect>(s => { s.content = (RectTransform)content; s.horizontal = s.vertical = false; });
+            items.gameObject.Add<RectMask2D>();
             return items.gameObject.Add<SecondaryButtonsNavigation>(n =>
             {
                 n.DirectionOfTravel = SecondaryButtonsNavigation.DirectionsOfTravel.Horizontal;

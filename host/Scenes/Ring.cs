@@ -95,6 +95,7 @@ namespace Host.Scenes
             var left = Ui.Button("Left", bar.transform, -325, 0, 50, 120);
             var right = Ui.Button("Right", bar.transform, 325, 0, 50, 120);
             var view = Ui.Node("Scroll", bar.transform, 0, 0, 580, 150);
+            view.Add<RectMask2D>();
             var content = Ui.Node("Content", view.transform, 0, 0, 960, 120).transform;
             var glow = Ui.Image("Glow", content, "Ring/Glow", 0, 0, 130, 130, false);
             glow.raycastTarget = false;

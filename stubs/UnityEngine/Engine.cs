@@ -610,12 +610,22 @@ namespace UnityEngine
                     if (!go.activeInHierarchy) continue;
                     var graphic = go.GetComponent<UI.Graphic>();
                     if (graphic == null || !graphic.enabled || !graphic.raycastTarget) continue;
-                    if (!((RectTransform)go.transform).Contains(worldPoint)) continue;
+                    if (!((RectTransform)go.transform).Contains(worldPoint) || Clipped(go, worldPoint)) continue;
                     var raycaster = go.InParents<UI.GraphicRaycaster>();
                     if (raycaster != null && !raycaster.enabled) continue;
                     hit = go;
                 }
             return hit;
+        }
+
+        static bool Clipped(GameObject go, Vector3 worldPoint)
+        {
+            for (var t = go.transform.parentTransform; t != null; t = t.parentTransform)
+            {
+                var mask = t.go.GetComponent<UI.RectMask2D>();
+                if (mask != null && mask.enabled && !((RectTransform)t).Contains(worldPoint)) return true;
+            }
+            return false;
         }
 
         static T InParents<T>(this GameObject go) where T : Component

@@ -125,6 +125,9 @@ namespace UnityEngine.UI
     }
 
     public class GraphicRaycaster : Behaviour { }
+
+    // Clips its children to its rectangle: outside it they take no raycasts.
+    public class RectMask2D : Behaviour { }
     public class VerticalLayoutGroup : Behaviour { }
     public class ContentSizeFitter : Behaviour { }
     public class ToggleGroup : Behaviour { }
