@@ -98,7 +98,7 @@ namespace Tests
         {
             using var s = new Player();
             s.Game.Quit();
-            File.WriteAllText(Path.Combine(s.Save, "BrideMakeup.txt"), "-1,3,-1,-1,-1,-1,-1,-1\n");
+            s.Write("BrideMakeup.txt", "-1,3,-1,-1,-1,-1,-1,-1\n");
             var drawing = new Texture2D(20, 10);
             File.WriteAllBytes(Path.Combine(s.Save, "Makeup4.png"), drawing.EncodeToPNG());
             s.Start();
@@ -260,7 +260,7 @@ namespace Tests
             using var s = new Player();
             s.Game.Quit();
             int count = scene == 2 ? 12 : 8;
-            File.WriteAllText(Path.Combine(s.Save, file), string.Join(",", Enumerable.Range(0, count).Select(c => c % 6)) + "\n");
+            s.Write(file, string.Join(",", Enumerable.Range(0, count).Select(c => c % 6)) + "\n");
             s.Start();
             Open(scene, s);
             for (int c = 0; c < count; c++) Assert.Equal(folder + "/" + c + "_" + c % 6, Shows("Layer" + c));

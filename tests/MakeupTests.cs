@@ -172,8 +172,8 @@ namespace Tests
         {
             using var s = new Player();
             s.Game.Quit();
-            File.WriteAllText(Path.Combine(s.Save, "BrideMakeup.txt"), "-1,7,0,-1,-1,-1,-1,-1\n");
-            File.WriteAllText(Path.Combine(s.Save, "BrideDressup.txt"), "-1,-1,-1,-1,2,-1,-1,-1,-1,6,-1,-1\n");
+            s.Write("BrideMakeup.txt", "-1,7,0,-1,-1,-1,-1,-1\n");
+            s.Write("BrideDressup.txt", "-1,-1,-1,-1,2,-1,-1,-1,-1,6,-1,-1\n");
             s.Start();
             s.Open("Makeup");
             Assert.Equal(new[] { "Makeup/0_default", "Makeup/1_7", "Makeup/2_0" }, Enumerable.Range(0, 3).Select(i => Sprite("Face" + i)));

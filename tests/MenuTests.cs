@@ -102,7 +102,7 @@ namespace Tests
         {
             using var s = new Player();
             s.Game.Quit();
-            File.WriteAllText(Path.Combine(s.Save, "Settings.txt"), "0\n-1\n1\n1\n");
+            s.Write("Settings.txt", "0\n-1\n1\n1\n");
             s.Start();
             Assert.NotNull(Player.Find("Canvas/AskLocationPanel/BG"));
             Assert.Null(BannerControl.bannerView);

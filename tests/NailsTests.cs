@@ -42,8 +42,8 @@ namespace Tests
         {
             using var s = new Player();
             s.Game.Quit();
-            File.WriteAllText(Path.Combine(s.Save, "BrideDressup.txt"), "2,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1\n");
-            File.WriteAllText(Path.Combine(s.Save, "BrideMakeup.txt"), "1,-1,-1,-1,-1,-1,-1,-1\n");
+            s.Write("BrideDressup.txt", "2,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1\n");
+            s.Write("BrideMakeup.txt", "1,-1,-1,-1,-1,-1,-1,-1\n");
             Png(s, "Makeup4.png");
             Png(s, "NailsLeft0.png");
             Png(s, "NailsRight2.png");

@@ -52,11 +52,11 @@ namespace Tests
         {
             using var s = new Player();
             s.Game.Quit();
-            File.WriteAllText(Path.Combine(s.Save, "BrideDressup.txt"), "3,-1,2,-1,-1,-1,-1,-1,-1,-1,-1,-1\n");
-            File.WriteAllText(Path.Combine(s.Save, "BrideMakeup.txt"), "-1,4,-1,-1,-1,-1,-1,-1\n");
-            File.WriteAllText(Path.Combine(s.Save, "Groom.txt"), "-1,0,-1,-1,1,-1,-1,-1\n");
-            File.WriteAllText(Path.Combine(s.Save, "Pers2.txt"), "-1,-1,5,-1,-1,-1,-1,-1\n");
-            File.WriteAllText(Path.Combine(s.Save, "Ring.txt"), "2\n1\n3\n10,20,2,1.5,45\n-30,5,4,1,0\n");
+            s.Write("BrideDressup.txt", "3,-1,2,-1,-1,-1,-1,-1,-1,-1,-1,-1\n");
+            s.Write("BrideMakeup.txt", "-1,4,-1,-1,-1,-1,-1,-1\n");
+            s.Write("Groom.txt", "-1,0,-1,-1,1,-1,-1,-1\n");
+            s.Write("Pers2.txt", "-1,-1,5,-1,-1,-1,-1,-1\n");
+            s.Write("Ring.txt", "2\n1\n3\n10,20,2,1.5,45\n-30,5,4,1,0\n");
             Png(s, "Makeup3", 200);
             Png(s, "NailsLeft0", 100);
             s.Start();
@@ -156,11 +156,11 @@ namespace Tests
         {
             using var s = new Player();
             s.Game.Quit();
-            File.WriteAllText(Path.Combine(s.Save, "BrideDressup.txt"), "3,-1,2,-1,-1,-1,-1,-1,-1,-1,-1,-1\n");
-            File.WriteAllText(Path.Combine(s.Save, "BrideMakeup.txt"), "-1,4,-1,-1,-1,-1,-1,-1\n");
-            File.WriteAllText(Path.Combine(s.Save, "Groom.txt"), "1,-1,-1,-1,-1,-1,-1,-1\n");
-            File.WriteAllText(Path.Combine(s.Save, "Pers2.txt"), "-1,2,-1,-1,-1,-1,-1,-1\n");
-            File.WriteAllText(Path.Combine(s.Save, "Ring.txt"), "2\n1\n3\n10,20,2,1.5,45\n");
+            s.Write("BrideDressup.txt", "3,-1,2,-1,-1,-1,-1,-1,-1,-1,-1,-1\n");
+            s.Write("BrideMakeup.txt", "-1,4,-1,-1,-1,-1,-1,-1\n");
+            s.Write("Groom.txt", "1,-1,-1,-1,-1,-1,-1,-1\n");
+            s.Write("Pers2.txt", "-1,2,-1,-1,-1,-1,-1,-1\n");
+            s.Write("Ring.txt", "2\n1\n3\n10,20,2,1.5,45\n");
             var drawings = new[] { "Makeup3", "NailsLeft0", "NailsRight2" }.Select(n => Png(s, n, 50)).ToList();
             s.Start();
             PlayerPrefs.SetInt("TutorialNails", 1);

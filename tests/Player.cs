@@ -53,6 +53,9 @@ namespace Tests
         public static T Get<T>(string path) where T : Component => Game.Find(path).GetComponent<T>();
         public string File(string name) => System.IO.File.ReadAllText(Path.Combine(Save, name));
 
+        // Writes a save file, as a scene would have left it, while the game is not running.
+        public void Write(string name, string text) => System.IO.File.WriteAllText(Path.Combine(Save, name), text);
+
         public void Dispose()
         {
             try { Directory.Delete(Save, true); } catch (IOException) { }

@@ -69,7 +69,7 @@ namespace Tests
         {
             using var s = new Player();
             s.Game.Quit();
-            File.WriteAllText(Path.Combine(s.Save, "Ring.txt"), "2\n1\n4\n64,-32,2,1.25,30\n-80,-30,5,0.75,0\n");
+            s.Write("Ring.txt", "2\n1\n4\n64,-32,2,1.25,30\n-80,-30,5,0.75,0\n");
             s.Start();
             s.Run("tap Canvas/Cover/Play");
             s.Run("wait 2");

@@ -57,7 +57,7 @@ namespace Tests
             Assert.Equal(LockTypes.Rewarded, IAPDataManager.instance.GetLockType(5, 3, 7));
 
             s.Game.Quit();
-            File.WriteAllText(Path.Combine(s.Save, "IAPItems.txt"), "2.5.1|3.1.0\n");
+            s.Write("IAPItems.txt", "2.5.1|3.1.0\n");
             Assert.Contains("error: The format is incorrect", s.Start());
             Assert.Equal(LockTypes.Rewarded, IAPDataManager.instance.IAPData[0][0].LockType);
             Assert.False(IAPDataManager.instance.GetStatus(3, 0, 0));

@@ -103,7 +103,7 @@ namespace Tests
         {
             using var s = new Player();
             s.Game.Quit();
-            File.WriteAllText(Path.Combine(s.Save, "Settings.txt"), "0\n-1\n1\n1\n");
+            s.Write("Settings.txt", "0\n-1\n1\n1\n");
             s.Start();
             s.Run("tap Canvas/AskLocationPanel/BG/EU");
             s.Run("tap Canvas/AskLocationPanel/BG/Confirm");

@@ -71,7 +71,6 @@ namespace UnityEngine
         }
 
         public T GetComponent<T>() => Alive().components.Where(c => !c.destroyed).OfType<T>().FirstOrDefault();
-        public T[] GetComponents<T>() => Alive().components.Where(c => !c.destroyed).OfType<T>().ToArray();
 
         public T GetComponentInChildren<T>()
         {
@@ -119,10 +118,7 @@ namespace UnityEngine
     {
         public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
         public Coroutine StartCoroutine(string methodName) => Engine.StartCoroutine(this, Engine.Call(this, methodName) as IEnumerator);
-        public void StopCoroutine(Coroutine routine) => Engine.StopCoroutine(routine);
-        public void StopAllCoroutines() => Engine.StopCoroutines(this);
         public void Invoke(string methodName, float time) => Engine.Invoke(this, methodName, time);
-        public void CancelInvoke() => Engine.CancelInvoke(this);
         public static void print(object message) => Debug.Log(message);
     }
 

@@ -52,7 +52,6 @@ namespace UnityEngine
         static Vector2 lastScreen;
 
         public static void AddScene(int buildIndex, string name, Action build) => scenes[buildIndex] = (name, build);
-        public static string SceneName(int buildIndex) => scenes.TryGetValue(buildIndex, out var s) ? s.name : null;
 
         // Puts every static field of the game back as it was when the process started, as a new process would
         // have it: the scripts keep their state in statics. Objects made by an initialiser are made again.
@@ -432,11 +431,6 @@ namespace UnityEngine
                 if (!c.done && CanResume(c, endOfFrame)) Advance(c);
         }
 
-        internal static void StopCoroutine(Coroutine c)
-        {
-            if (c != null) Finish(c);
-        }
-
         internal static void StopCoroutines(MonoBehaviour owner)
         {
             foreach (var c in coroutines.Where(c => c.owner == (object)owner).ToList()) Finish(c);
@@ -581,7 +575,6 @@ namespace UnityEngine
         public static void PointerMove(Vector3 worldPoint) => nextPointer = worldPoint;
         public static void PointerUp() => nextUp = true;
         public static void KeyDown(KeyCode key) => nextKeys.Add(key);
-        public static Vector3 PointerWorld => pointer;
 
         static void BeginInput()
         {

@@ -36,7 +36,6 @@ namespace UnityEngine
         public static bool multiTouchEnabled { get; set; } = true;
         public static Vector3 mousePosition { get; internal set; }
         public static bool GetMouseButton(int button) => button == 0 && held;
-        public static bool GetMouseButtonDown(int button) => button == 0 && down;
         public static bool GetMouseButtonUp(int button) => button == 0 && up;
         public static bool GetKeyDown(KeyCode key) => keys.Contains(key);
     }
