@@ -23,6 +23,12 @@ public class SceneLockScript : MonoBehaviour
         }
     }
 
+    // A lock that is gone no longer holds Escape in the scenes that follow.
+    void OnDestroy()
+    {
+        isOn = false;
+    }
+
     void Start()
     {
         if (IsLocked())

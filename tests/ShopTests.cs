@@ -84,6 +84,9 @@ namespace Tests
             s.Run("tap " + Panels + "ShopPlayForFree/Close");
             s.Run("wait 3");
             Assert.Equal("scene 0 Menu", s.Run("scene"));
+            // The lock left behind no longer holds Escape.
+            s.Run("key Escape");
+            Assert.NotNull(Player.Find("Canvas/LeavePanel/BG"));
         }
 
         [Fact]
