@@ -232,7 +232,7 @@ public class DressupManager : MonoBehaviour
                 decal += MakeupData.Decals[i];
 
 
-                if (i == 1)
+                if (i == 0 || i == 1 || i == 2)
                 {
 
                     if (DataManager.instance.Data[1][i] == -1)
@@ -240,8 +240,8 @@ public class DressupManager : MonoBehaviour
                         if (MakeupData.Defaults[i] == 1)
                         {
                             StaticImages[i].gameObject.SetActive(true);
-                            // Slot 1 takes its path from DressupData.AdditionalImages, while its
-                            // offsets come from MakeupData.Decals.
+                            // Slots 0 to 2 take their path from DressupData.AdditionalImages, while
+                            // their offsets come from MakeupData.Decals.
                             StaticImages[i].sprite = Resources.Load<Sprite>(DressupData.AdditionalImages[decal + MakeupData.Decals[i + 1] - 1]);
                         }
                         else
@@ -259,7 +259,7 @@ public class DressupManager : MonoBehaviour
 
                 else
                 {
-                    // For every makeup slot except 1, a PNG saved under persistentDataPath
+                    // From makeup slot 3 on, a PNG saved under persistentDataPath
                     // ("Makeup" + slot index + ".png") wins over the saved index and over the
                     // default.
                     if (System.IO.File.Exists(destination + i + ".png"))

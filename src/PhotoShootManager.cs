@@ -149,7 +149,7 @@ public class PhotoShootManager : MonoBehaviour
         {
             Auxiliar += BrideMakeup.Decals[i];
 
-            if (i != 1)
+            if (i != 0 && i != 1 && i != 2)
             {
                 if (File.Exists(path + i + ".png"))
                 {

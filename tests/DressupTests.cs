@@ -98,12 +98,12 @@ namespace Tests
         {
             using var s = new Player();
             s.Game.Quit();
-            s.Write("BrideMakeup.txt", "-1,3,-1,-1,-1,-1,-1,-1\n");
+            s.Write("BrideMakeup.txt", "2,3,-1,-1,-1,-1,-1,-1\n");
             var drawing = new Texture2D(20, 10);
             File.WriteAllBytes(Path.Combine(s.Save, "Makeup4.png"), drawing.EncodeToPNG());
             s.Start();
             Open(2, s);
-            Assert.Equal("Makeup/0_default", Shows("Makeup0"));
+            Assert.Equal("Bride/Makeup/0_2", Shows("Makeup0"));
             Assert.Equal("Bride/Makeup/1_3", Shows("Makeup1"));
             Assert.Equal(20, Layer("Makeup4").sprite.texture.width);
             Assert.Null(Layer("Makeup5"));

@@ -53,7 +53,7 @@ namespace Tests
             using var s = new Player();
             s.Game.Quit();
             s.Write("BrideDressup.txt", "3,-1,2,-1,-1,-1,-1,-1,-1,-1,-1,-1\n");
-            s.Write("BrideMakeup.txt", "-1,4,-1,-1,-1,-1,-1,-1\n");
+            s.Write("BrideMakeup.txt", "2,4,-1,-1,-1,-1,-1,-1\n");
             s.Write("Groom.txt", "-1,0,-1,-1,1,-1,-1,-1\n");
             s.Write("Pers2.txt", "-1,-1,5,-1,-1,-1,-1,-1\n");
             s.Write("Ring.txt", "2\n1\n3\n10,20,2,1.5,45\n-30,5,4,1,0\n");
@@ -65,9 +65,9 @@ namespace Tests
             string bride = Room + "Mireasa/";
             Assert.Equal(new[] { "Bride/0_3", "Bride/1_default", "Bride/2_2" }, new[] { 0, 1, 2 }.Select(i => Sprite(bride + "Dressup" + i)));
             Assert.Null(Player.Find(bride + "Dressup3"));
-            Assert.Equal("Makeup/0_default", Sprite(bride + "Makeup0"));
+            Assert.Equal("Bride/Makeup/0_2", Sprite(bride + "Makeup0"));
             Assert.Equal("Bride/Makeup/1_4", Sprite(bride + "Makeup1"));
-            Assert.Equal("Makeup/2_default", Sprite(bride + "Makeup2"));
+            Assert.Equal("Bride/Makeup/2_default", Sprite(bride + "Makeup2"));
             Assert.Equal(200, Shade(Player.Get<Image>(bride + "Makeup3").sprite.texture));
             Assert.Null(Player.Find(bride + "Makeup6"));
             Assert.Equal(100, Shade(Player.Get<Image>(bride + "Hand/Nail0").sprite.texture));
