@@ -401,6 +401,7 @@ public class PhotoShootManager : MonoBehaviour
         DataManager.instance.Ring.ShapeIndex = 0;
         DataManager.instance.Ring.BigStoneIndex = 0;
         DataManager.instance.Ring.SmallStonesPositions = new List<Vector3>();
+        DataManager.instance.Ring.SmallStonesParameters = new List<Vector2>();
 
         path = Application.persistentDataPath + "/NailsLeft";
         var path2 = Application.persistentDataPath + "/NailsRight";

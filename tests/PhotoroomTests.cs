@@ -179,9 +179,21 @@ namespace Tests
             Assert.Equal(0, PlayerPrefs.GetInt("TutorialNails"));
             Assert.Equal(0, PlayerPrefs.GetInt("TutorialRing"));
 
+            // A stone placed after the Reset is saved alone, with its own parameters.
+            s.Run("tap Canvas/Done");
+            s.Run("wait 3");
+            s.Open("Ring");
+            s.PlayForFree();
+            s.Run("tap Canvas/MainButtons/SmallStones");
+            s.Run("wait 6");
+            s.Run("drag Canvas/SecondaryButtons/Scroll/Content/Item2 0.5 2.25");
+            s.Run("tap Canvas/Done");
+            s.Run("wait 3");
+
             s.Restart();
             Assert.Equal("-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1,-1", s.File("BrideDressup.txt").Trim());
-            Assert.Equal("0\n0\n0\n0", s.File("Ring.txt").Trim().Replace("\r", ""));
+            Assert.Equal(2, DataManager.instance.Ring.SmallStonesPositions.Single().z);
+            Assert.Equal(new Vector2(1, 0), DataManager.instance.Ring.SmallStonesParameters.Single());
         }
 
         // VerifyForReset also counts the nail product slots 0 and 1 (colour and style), which a new save
