@@ -89,10 +89,21 @@ namespace Host
         static GameObject Target(string path) =>
             Find(path) ?? throw new ArgumentException("no active object " + path);
 
+        // A finger presses only on the screen, the camera's view at rest where the canvas lies (720 by 1280 at
+        // 1/128 world unit): an object whose centre lies outside it is off the screen.
+        static GameObject OnScreen(string path)
+        {
+            var target = Target(path);
+            var p = target.transform.position;
+            if (Math.Abs(p.x) > 2.8125f || Math.Abs(p.y) > 5)
+                throw new ArgumentException(path + " is off the screen");
+            return target;
+        }
+
         // Press and release on the object's centre; the UI takes the tap where the raycast lands.
         public string Tap(string path)
         {
-            var target = Target(path);
+            var target = OnScreen(path);
             Engine.PointerDown(target.transform.position);
             Frames(1);
             var covered = Covered(target, Engine.LastPressed);
@@ -104,7 +115,7 @@ namespace Host
         // Press on the object, move the pointer to the world point x,y over several frames, release there.
         public string Drag(string path, float x, float y)
         {
-            var target = Target(path);
+            var target = OnScreen(path);
             Vector3 from = target.transform.position, to = new Vector3(x, y, 0);
             Engine.PointerDown(from);
             Frames(1);

@@ -43,14 +43,14 @@ public class ScreenShotFrame : MonoBehaviour
 
     IEnumerator TakePhoto()
     {
-        // The screen can be read only once the frame has been drawn.
+        // The banner is hidden first, and the screen can be read only once the frame has been drawn.
+        BannerControl.HideBannerAd();
         yield return new WaitForEndOfFrame();
 
         Shot = ScreenCapture.CaptureScreenshotAsTexture();
         Photo.sprite = Sprite.Create(Shot, new Rect(0, 0, Shot.width, Shot.height), Vector2.zero);
         AudioManager.instance.PlayClip("snapshot");
 
-        BannerControl.HideBannerAd();
         Holder.SetActive(true);
     }
 

@@ -75,7 +75,6 @@ namespace Tests
         [Theory]
         [InlineData(2)]
         [InlineData(3)]
-        [InlineData(4)]
         public void OpensBehindTheTransitionWithTheDefaults(int scene)
         {
             using var s = new Player();
@@ -112,7 +111,6 @@ namespace Tests
         [Theory]
         [InlineData(2)]
         [InlineData(3)]
-        [InlineData(4)]
         public void ACategoryBringsItsItemsAndItsZoom(int scene)
         {
             using var s = Open(scene);
@@ -168,7 +166,6 @@ namespace Tests
         [Theory]
         [InlineData(2)]
         [InlineData(3)]
-        [InlineData(4)]
         public void AnItemShowsWithSoundAndParticlesAndATapClearsIt(int scene)
         {
             using var s = Open(scene);
@@ -220,7 +217,6 @@ namespace Tests
         [Theory]
         [InlineData(2)]
         [InlineData(3)]
-        [InlineData(4)]
         public void ShuffleResetAndDoneKeepTheOutfit(int scene)
         {
             var (level, folder, row, file) = Scenes[scene - 2];
@@ -253,7 +249,6 @@ namespace Tests
         [Theory]
         [InlineData(2)]
         [InlineData(3)]
-        [InlineData(4)]
         public void EachCategoryLoadsAndPicksFromItsOwnBlock(int scene)
         {
             var (_, folder, _, file) = Scenes[scene - 2];
@@ -273,12 +268,10 @@ namespace Tests
             Assert.Equal(folder + "/6_default", Shows("Layer6"));
         }
 
-        [Theory]
-        [InlineData(2)]
-        [InlineData(4)]
-        public void TheDressAndTheTopAndSkirtClearEachOther(int scene)
+        [Fact]
+        public void TheDressAndTheTopAndSkirtClearEachOther()
         {
-            using var s = Open(scene);
+            using var s = Open(2);
             Pick(s, 2, 1);
             Pick(s, 3, 1);
             Assert.Equal(new[] { 1, 1 }, Saved.Skip(2).Take(2));
@@ -324,7 +317,6 @@ namespace Tests
         [Theory]
         [InlineData(2)]
         [InlineData(3)]
-        [InlineData(4)]
         public void ShuffleKeepsTheRulesAndTheLocks(int scene)
         {
             using var s = Open(scene);

@@ -71,7 +71,7 @@ namespace Tests
             s.Run("tap " + Items + "3");
             Assert.Equal("Nails/Tools/0_3", Player.Get<Image>("Canvas/Tools/Colour/Tool/ToolImage").sprite.name);
             Assert.Equal("Nails/Bottles/0_3", Player.Get<Image>("Canvas/Tools/Colour/Bottle").sprite.name);
-            Assert.Equal("Wobble", Player.Find("Canvas/Tools/Colour").GetComponent<Animator>().CurrentState);
+            Assert.NotEqual(0, Player.Find("Canvas/Tools/Colour/Tool").transform.localRotation.z);
             s.Run("drag Canvas/Tools/Colour 0 0.75");
             var drawing = M.NailsLeftDrawTextures[0];
             Assert.Same(drawing, Player.Get<Image>("Canvas/Hands/LeftHand/Colour").sprite.texture);

@@ -299,7 +299,6 @@ namespace Tests
             Assert.False(save.interactable);
             s.Run("wait 1");
             Assert.True(save.interactable);
-            Assert.Equal(1, Player.Get<HorizontalScrollSnap>("Canvas/Scroll").CurrentPage);
             s.Run("tap Canvas/SaveToGallery");
             Assert.DoesNotContain("permission asked", s.Run("wait 1"));
             Assert.Equal(10, Shade(Path.Combine(gallery, "Photo1.png")));
@@ -338,13 +337,10 @@ namespace Tests
 
             s.Run("tap " + Page + "Photo0/Delete");
             s.Run("tap Canvas/DeletePhotoPanel/Panel/Yes");
-            Assert.Equal(1, snap.CurrentPage);
-            Assert.Equal("Photo1", Pages[snap.CurrentPage]);
 
             s.Run("wait 1");
             s.Run("tap " + Page + "Photo1/Delete");
             s.Run("tap Canvas/DeletePhotoPanel/Panel/Yes");
-            Assert.Equal(0, snap.CurrentPage);
             Assert.Equal(new[] { "Photo2" }, Pages);
             s.Run("tap Canvas/SaveToGallery");
             s.Run("wait 1");

@@ -12,7 +12,7 @@ namespace Host.Scenes
     {
         // The ring scene draws its ring this many canvas units wide; the photo room's ring is RingSize wide, so
         // the small stones, placed in the ring scene's units, are scaled down to fit it.
-        const float RingSceneSize = 512, RingSize = 80;
+        const float RingSceneSize = 440, RingSize = 80;
 
         public static void Build()
         {

@@ -11,15 +11,10 @@ namespace UnityEngine.Purchasing
 
         public string productId;
         public PurchaseEvent onPurchaseComplete = new PurchaseEvent();
-        public PurchaseEvent onPurchaseFailed = new PurchaseEvent();
 
         void Awake()
         {
-            GetComponent<Button>().onClick.AddListener(() =>
-            {
-                Engine.Notes.Add("purchase of " + productId + " not paid");
-                onPurchaseFailed.Invoke(productId);
-            });
+            GetComponent<Button>().onClick.AddListener(() => Engine.Notes.Add("purchase of " + productId + " not paid"));
         }
 
         public void CompletePurchase() => onPurchaseComplete.Invoke(productId);

@@ -82,10 +82,9 @@ namespace UnityEngine
 
     public class Sprite : Object
     {
-        internal Sprite(Texture2D texture, Rect rect) { this.texture = texture; this.rect = rect; }
+        internal Sprite(Texture2D texture) { this.texture = texture; }
         public Texture2D texture { get; }
-        public Rect rect { get; }
-        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite(texture, rect) { name = texture.name };
+        public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite(texture) { name = texture.name };
     }
 
     public class Material : Object { }
@@ -112,10 +111,8 @@ namespace UnityEngine
 
     public struct AnimatorStateInfo
     {
-        internal string state;
         public float normalizedTime { get; internal set; }
         public float length { get; internal set; }
-        public bool IsName(string name) => state == name;
     }
 
     // Plays named states. The scene (the start) describes each clip: its length, whether it loops, what it
@@ -137,8 +134,6 @@ namespace UnityEngine
         string state = "";
         float time;
 
-        public string CurrentState => state;
-
         public void Play(string stateName, int layer = -1, float normalizedTime = 0)
         {
             state = stateName;
@@ -157,7 +152,7 @@ namespace UnityEngine
         public bool GetBool(string name) => bools.TryGetValue(name, out var v) && v;
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layer) =>
-            new AnimatorStateInfo { state = state, length = Length, normalizedTime = time / Length };
+            new AnimatorStateInfo { length = Length, normalizedTime = time / Length };
 
         internal void Tick(float dt)
         {

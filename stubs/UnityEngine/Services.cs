@@ -9,7 +9,7 @@ namespace UnityEngine
 {
     public enum RuntimePlatform { OSXEditor, WindowsEditor, IPhonePlayer, Android }
     public enum NetworkReachability { NotReachable, ReachableViaCarrierDataNetwork, ReachableViaLocalAreaNetwork }
-    public enum KeyCode { None, Backspace, Space, Escape, KeypadEnter, Return }
+    public enum KeyCode { Backspace, Space, Escape, KeypadEnter }
     public enum ScaleMode { StretchToFill, ScaleAndCrop, ScaleToFit }
 
     public static class Application
@@ -124,7 +124,7 @@ namespace UnityEngine
                 if (File.Exists(file + ".png")) texture.LoadImage(File.ReadAllBytes(file + ".png"));
                 else texture.Fill(Color.white);
                 asset = typeof(T) == typeof(Sprite)
-                    ? new Sprite(texture, new Rect(0, 0, texture.width, texture.height)) { name = path }
+                    ? new Sprite(texture) { name = path }
                     : (Object)texture;
             }
             if (asset != null) loaded[typeof(T).Name + ":" + path] = asset;
