@@ -10,9 +10,9 @@ namespace Host.Scenes
     // character button opens the list of toggles that show or hide them; SnapShot takes a photo for the album.
     static class Photoroom
     {
-        // The ring scene draws its ring this many canvas units wide; the photo room's ring is RingSize wide, so
-        // the small stones, placed in the ring scene's units, are scaled down to fit it.
-        const float RingSceneSize = 440, RingSize = 80;
+        // The photo room's ring is RingSize wide, so the small stones, placed in the ring scene's units, are
+        // scaled down from its ring's width to fit it.
+        const float RingSize = 80;
 
         public static void Build()
         {
@@ -32,7 +32,7 @@ namespace Host.Scenes
             var ring = Ui.Image("Ring", bride, null, 60, -60, RingSize, RingSize);
             var bigStone = Ui.Image("BigStone", ring.transform, null, 0, 20, 32, 32, false);
             var smallStones = Ui.Node("SmallStones", ring.transform, 0, 0, RingSize, RingSize).transform;
-            smallStones.localScale = Vector3.one * (RingSize / RingSceneSize);
+            smallStones.localScale = Vector3.one * (RingSize / Ring.Width);
             var sparkle = Ui.Image("Stralucire", ring.transform, null, 10, 25, 40, 40, false);
             var bridesmaid = Character("Pers2", characters, 240);
             var bridesmaidImages = Layers("Pers2", bridesmaid, 8);

@@ -13,6 +13,8 @@ namespace Host.Scenes
         // The small stones' space (RingManager.RingStoneSmallParent) sits at canvas 0,320, so its point x,y is
         // the world point x/128, 2.5 + y/128.
         const float StonesY = 320;
+        // The ring's width in canvas units; the photo room scales the small stones from it.
+        internal const float Width = 440;
         static readonly Vector3 BarOn = new Vector3(0, -470, 0), BarOff = new Vector3(0, -900, 0);
         static readonly Vector3 OptionsOn = new Vector3(0, -60, 0), OptionsOff = new Vector3(-800, -60, 0);
 
@@ -24,9 +26,9 @@ namespace Host.Scenes
             var shuffle = Ui.Button("Shuffle", canvas, -150, 580, 100, 100);
             Shared.Done(canvas);
 
-            var ring = Ui.Node("Ring", canvas, 0, 230, 440, 440).transform;
-            var ringBase = Ui.Image("RingBase", ring, null, 0, 0, 440, 440);
-            var ringTop = Ui.Image("RingTop", ring, null, 0, 0, 440, 440);
+            var ring = Ui.Node("Ring", canvas, 0, 230, Width, Width).transform;
+            var ringBase = Ui.Image("RingBase", ring, null, 0, 0, Width, Width);
+            var ringTop = Ui.Image("RingTop", ring, null, 0, 0, Width, Width);
             var bigStone = Ui.Image("RingStoneBig", ring, null, 0, 190, 120, 120);
             var stones = Ui.Node("RingStoneSmallParent", ring, 0, StonesY - 230, 320, 70).transform;
             var dummy = Ui.Image("DummyImage", stones, null, 0, 0, 40, 40, false);
