@@ -184,9 +184,8 @@ namespace Tests
             s.Run("wait 3");
             s.Open("Ring");
             s.PlayForFree();
-            s.Run("tap Canvas/MainButtons/SmallStones");
-            s.Run("wait 6");
-            s.Run("drag Canvas/SecondaryButtons/Scroll/Content/Item2 0.5 2.25");
+            RingTests.SmallStones(s);
+            RingTests.Drop(s, 2, 64, -32);
             s.Run("tap Canvas/Done");
             s.Run("wait 3");
 

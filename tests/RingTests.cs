@@ -22,14 +22,14 @@ namespace Tests
         }
 
         // The small stones' category; the first time, its tutorial runs to its end.
-        static void SmallStones(Player s, bool tutorial = true)
+        internal static void SmallStones(Player s, bool tutorial = true)
         {
             s.Run("tap Canvas/MainButtons/SmallStones");
             s.Run(tutorial ? "wait 6" : "wait 1.1");
         }
 
         // Drags a small stone from the bar to the stones' point x,y; a placed stone's options panel slides in.
-        static void Drop(Player s, int item, float x, float y, string bar = Items)
+        internal static void Drop(Player s, int item, float x, float y, string bar = Items)
         {
             s.Run($"drag {bar}Item{item} {x / 128} {2.5f + y / 128}");
             s.Run("wait 0.4");
