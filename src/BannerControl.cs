@@ -79,6 +79,8 @@ public class BannerControl : MonoBehaviour
             adUnitId = "unexpected_platform";
         }
 
+        if (bannerView != null)
+            bannerView.Destroy();
         bannerView = new BannerView(adUnitId, AdSize.Banner, AdPosition.Bottom);
 
          // The +10 px margin sizes the black strip drawn behind the banner; off Android a further

@@ -247,7 +247,7 @@ public class CameraController : MonoBehaviour
                 if (i == index)
                 {
                     isAnimating = true;
-                    CameraAnimator.Play("ZoomOutPantofi", 0, 0);
+                    CameraAnimator.Play(DressupManager.instance.DressupData.name == "BridesMaidDressupNew" ? "ZoomOutPantofiPers2" : "ZoomOutPantofi", 0, 0);
                     if (withUnivBtns)
                     {
                         UniversalButtonsAnimator.Play("UnivButtonFadeIn", 0, 0);

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Globalization;
 using System.IO;
 using UnityEngine;
 
@@ -222,8 +223,8 @@ public class DataManager : MonoBehaviour
 					// returns null at the end, Split then throws and the catch ends the loop.
 					while (items != null)
 					{
-						Ring.SmallStonesPositions.Add(new Vector3(float.Parse(items[0]), float.Parse(items[1]), float.Parse(items[2])));
-						Ring.SmallStonesParameters.Add(new Vector2(float.Parse(items[3]), float.Parse(items[4])));
+						Ring.SmallStonesPositions.Add(new Vector3(float.Parse(items[0], CultureInfo.InvariantCulture), float.Parse(items[1], CultureInfo.InvariantCulture), float.Parse(items[2], CultureInfo.InvariantCulture)));
+						Ring.SmallStonesParameters.Add(new Vector2(float.Parse(items[3], CultureInfo.InvariantCulture), float.Parse(items[4], CultureInfo.InvariantCulture)));
 						try
 						{
 							items = theReader.ReadLine().Split(","[0]);
@@ -320,7 +321,7 @@ public class DataManager : MonoBehaviour
 					// stay the same length.
 					for (int i = 0; i < Ring.SmallStonesParameters.Count; i++)
 					{
-						sw.WriteLine(Ring.SmallStonesPositions[i].x + "," + Ring.SmallStonesPositions[i].y + "," + Ring.SmallStonesPositions[i].z + "," + Ring.SmallStonesParameters[i].x + "," + Ring.SmallStonesParameters[i].y);
+						sw.WriteLine(string.Format(CultureInfo.InvariantCulture, "{0},{1},{2},{3},{4}", Ring.SmallStonesPositions[i].x, Ring.SmallStonesPositions[i].y, Ring.SmallStonesPositions[i].z, Ring.SmallStonesParameters[i].x, Ring.SmallStonesParameters[i].y));
 					}
 				}
 				sw.Close();

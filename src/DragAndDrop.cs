@@ -17,7 +17,7 @@ public class DragAndDrop : MonoBehaviour, IPointerDownHandler
         Debug.Log(transform.name);
         isDrag = true;
         LastMousePosition = new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, Camera.main.ScreenToWorldPoint(Input.mousePosition).y, 0);
-        FirstMousePositionX = transform.position.x - MousePosition.x;
+        FirstMousePositionX = transform.position.x - LastMousePosition.x;
         // Moving the item to the last sibling draws it above the others under the same parent.
         transform.SetSiblingIndex(transform.parent.childCount - 1);
     }

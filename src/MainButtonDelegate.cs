@@ -102,13 +102,12 @@ public class MainButtonDelegate : MonoBehaviour, IPointerDownHandler
             else if(SceneManager.GetActiveScene().name == "Nails")
             {
                 int BuffIndex = ButtonIndex - 1;
-                // With the right hand shown, button 3 moves to slot 5 and its state is left
-                // unchanged.
+                // With the right hand shown, button 3 moves to slot 5.
                 if(NailManager.instance.RightHand.activeSelf && ButtonIndex == 3)
                 {
                     BuffIndex += 3;
                 }
-                else if(NailManager.instance.LocalSave[BuffIndex] == -1)
+                if(NailManager.instance.LocalSave[BuffIndex] == -1)
                 {
                     ButtonState = State.PreSelectedColor;
                 }

@@ -582,6 +582,7 @@ public class MakeupManager : MonoBehaviour
                 decal += LocalSaveMakeup[ButtonsDetails.instance.CurrentCategoryIndex];
 
                 MakeupImages[ButtonsDetails.instance.CurrentCategoryIndex].sprite = Resources.Load<Sprite>(MakeupData.ModifiableImages[decal]);
+                MakeupImages[ButtonsDetails.instance.CurrentCategoryIndex].gameObject.SetActive(true);
 
                 AudioManager.instance.PlayClip("particule");
                 // For makeup, the particle index is the category index itself.

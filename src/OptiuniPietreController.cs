@@ -69,7 +69,7 @@ public class OptiuniPietreController : MonoBehaviour
     {
         get
         {
-            if (PanelAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime + AnimationOffset < PanelAnimator.GetCurrentAnimatorStateInfo(0).length)
+            if (PanelAnimator.GetCurrentAnimatorStateInfo(0).normalizedTime * PanelAnimator.GetCurrentAnimatorStateInfo(0).length + AnimationOffset < PanelAnimator.GetCurrentAnimatorStateInfo(0).length)
                 return true;
             return false;
         }

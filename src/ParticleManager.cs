@@ -136,7 +136,7 @@ public class ParticleManager : MonoBehaviour
                 return;
             }
 
-            AdditionalPositions[AdditionalPositions.Count - 1].PositionScale.Remove(AdditionalPositions[AdditionalPositions.Count - 1].PositionScale[AdditionalPositions[AdditionalPositions.Count-1].PositionScale.Count-1]);
+            AdditionalPositions[AdditionalPositions.Count - 1].PositionScale.RemoveAt(AdditionalPositions[AdditionalPositions.Count-1].PositionScale.Count-1);
 
         }
     }

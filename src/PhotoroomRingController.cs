@@ -5,8 +5,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 /// <summary>
-/// Tapping the ring zooms the camera onto it over one second and fades the FadeObjects; ZoomOutFnc
-/// reverses this.
+/// Tapping the ring zooms the camera onto it over TransitionTime seconds and fades the
+/// FadeObjects; ZoomOutFnc reverses this.
 /// </summary>
 public class PhotoroomRingController : MonoBehaviour, IPointerDownHandler
 {
@@ -92,7 +92,7 @@ public class PhotoroomRingController : MonoBehaviour, IPointerDownHandler
     {
         if (ZoomIn == true)
         {
-            TempTime += Time.deltaTime;
+            TempTime += Time.deltaTime / TransitionTime;
             if (TempTime < 1)
             {
                 // Interpolates from the origin, not from StartPos, so this assumes the camera
@@ -124,7 +124,7 @@ public class PhotoroomRingController : MonoBehaviour, IPointerDownHandler
         }
         else if (ZoomOut == true)
         {
-            TempTime += Time.deltaTime;
+            TempTime += Time.deltaTime / TransitionTime;
             if (TempTime < 1)
             {
                 // Moves from StartPos back toward the origin, which is where EndPosition is set

@@ -167,6 +167,7 @@ public class SecondaryButtonDelegate : MonoBehaviour {
                         // IndexInDecals must stay inside ModifiableImages, so Decals must add up
                         // to the number of sprite paths.
                         MakeupManager.instance.MakeupImages[MainButtonsController.CurrentMainIndex - 1].sprite = Resources.Load<Sprite>(MakeupManager.instance.MakeupData.ModifiableImages[IndexInDecals]);
+                        MakeupManager.instance.MakeupImages[MainButtonsController.CurrentMainIndex - 1].gameObject.SetActive(true);
 
 
                         //doar daca nu e si scena de nailsuri (like in every other version of "if" below)

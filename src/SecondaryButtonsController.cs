@@ -164,7 +164,7 @@ public class SecondaryButtonsController : MonoBehaviour {
         }
 
 
-        StartCoroutine(instance.WaitForAnimation(ON));
+        StartCoroutine(WaitForAnimation(ON));
 
        
     }

@@ -95,7 +95,7 @@ public class SecondaryButtonsControllerDressup : MonoBehaviour
         {
             SecondaryButtonsAnimator.Play("SecOff", 0, 0f);
         }
-        StartCoroutine(instance.WaitForAnimation(onState));
+        StartCoroutine(WaitForAnimation(onState));
     }
 
     public IEnumerator WaitForAnimation(bool on)

@@ -158,8 +158,8 @@ public class SecondaryButtonsNavigation : MonoBehaviour {
                 FinalPos = content.transform.localPosition.x - AmountToMove;
 
 
-                // This reads y on the horizontal path.
-                if (content.localPosition.y > 0) FinalPos -= Mathf.Abs(content.localPosition.y);
+                // The horizontal mirror: a positive x is taken off as well.
+                if (content.localPosition.x > 0) FinalPos -= Mathf.Abs(content.localPosition.x);
 
                 if (FinalPos < TopMostValue) FinalPos = TopMostValue;
                 if (FinalPos - 150 < TopMostValue) FinalPos = TopMostValue; //nu python wtf

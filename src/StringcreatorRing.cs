@@ -23,6 +23,7 @@ public class StringcreatorRing : MonoBehaviour {
         Newdata.FrontSprites = new List<string>();
         Newdata.BigStones = new List<string>();
         Newdata.SmallStones = new List<string>();
+        Newdata.SecondaryButtons = new List<string>();
         
         for (int i = 0; i < OriginalData.BackSprites.Count; i++) 
         {
@@ -46,8 +47,6 @@ public class StringcreatorRing : MonoBehaviour {
 
         for (int i = 0; i < OriginalData.SecondaryButtons.Count; i++)
         {
-            // SecondaryButtons is appended to and not recreated, so existing entries are kept and
-            // running this again duplicates them. If the list is null, this line throws.
             Newdata.SecondaryButtons.Add(SecButtonsFolder + "/" + OriginalData.SecondaryButtons[i].name);
         }
 

@@ -32,7 +32,7 @@ public class ZoomButtonsController : MonoBehaviour {
 
     public bool AreZoomButtonsAnimating {
         get {
-            if (ZoomButtonsAnim.GetCurrentAnimatorStateInfo(0).normalizedTime - AnimationOffset < ZoomButtonsAnim.GetCurrentAnimatorStateInfo(0).length) {
+            if (ZoomButtonsAnim.GetCurrentAnimatorStateInfo(0).normalizedTime * ZoomButtonsAnim.GetCurrentAnimatorStateInfo(0).length - AnimationOffset < ZoomButtonsAnim.GetCurrentAnimatorStateInfo(0).length) {
                 return true;
             } else {
                 return false;

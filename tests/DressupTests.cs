@@ -364,7 +364,9 @@ namespace Tests
             Assert.Equal(1, Player.Get<Image>("Canvas/Done").color.a, 3);
 
             s.Run("tap Canvas/Zoom/Toggle");
-            s.Run("wait 1");
+            s.Run("wait 0.4");
+            s.Run("tap Canvas/Zoom/Toggle");
+            s.Run("wait 0.6");
             Assert.False(ZoomButtonsController.instance.AreZoomButtonShowing);
             Assert.Equal(-520, Player.Find("Canvas/Zoom/Buttons").transform.localPosition.x);
             s.Run("tap Canvas/Zoom/Toggle");

@@ -82,7 +82,7 @@ namespace Tests
             Assert.Equal(new[] { "Shapes/back" }, data.BackSprites);
             Assert.Equal(new[] { "Big/big" }, data.BigStones);
             Assert.Equal(new[] { "Small/small" }, data.SmallStones);
-            Assert.Equal(new[] { "Kept/first", "Buttons/button" }, data.SecondaryButtons);
+            Assert.Equal(new[] { "Buttons/button" }, data.SecondaryButtons);
         }
 
         [Fact]

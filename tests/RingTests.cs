@@ -1,3 +1,4 @@
+using System.Globalization;
 using System.IO;
 using System.Linq;
 using UnityEngine;
@@ -293,7 +294,10 @@ namespace Tests
             s.Run("drag Canvas/Ring/RingStoneSmallParent/SmallStone 2.1875 0.78125");
             s.Run("tap Canvas/Done");
             s.Run("wait 2");
+            // Saved on a device whose locale writes decimals with a comma.
+            CultureInfo.CurrentCulture = CultureInfo.GetCultureInfo("de-DE");
             s.Game.Quit();
+            CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
             var lines = s.File("Ring.txt").Trim().Replace("\r", "").Split('\n');
             Assert.Equal(new[] { "0", "0", "0" }, lines.Take(3));
             var saved = lines.Skip(3).Select(l => l.Split(',').Select(float.Parse).ToArray()).ToArray();
