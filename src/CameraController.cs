@@ -138,7 +138,7 @@ public class CameraController : MonoBehaviour
                     isAnimating = true;
                     CameraAnimator.Play("ZoomInPosetaBrideMaid", 0, 0);
                     GoBackAnimationName = "ZoomOutPosetaBrideMaid";
-                    AnimationState = AnimationStates.ZoomedInPoseta;
+                    AnimationState = AnimationStates.ZoomedInPosetaBrideMaid;
                     if (withUnivBtns)
                     {
                         UniversalButtonsAnimator.Play("UnivButtonFadeOut", 0, 0);

@@ -69,7 +69,9 @@ public class InterstitialControl : MonoBehaviour
             adUnitId = "unexpected_platform";
         }
 
-        // Each call replaces the static instance, so handlers attach to the newest ad only.
+        // Each call destroys and replaces the static instance, so handlers attach to the newest ad only.
+        if (interstitial != null)
+            interstitial.Destroy();
         interstitial = new InterstitialAd(adUnitId);
         AdRequest request = null;
 

@@ -491,7 +491,7 @@ public class PhotoShootManager : MonoBehaviour
         {
             var path = Application.persistentDataPath + "/NailsLeft";
             var path2 = Application.persistentDataPath + "/NailsRight";
-            for (int i = 0; i < 2; i++)
+            for (int i = 0; i < 3; i++)
             {
                 if (File.Exists(path + i + ".png"))
                 {

@@ -349,7 +349,7 @@ namespace Tests
             Category(s, 5);
             Assert.True(Player.Get<Button>("Canvas/Zoom/Toggle").interactable);
             s.Run("tap Canvas/Zoom/Buttons/In");
-            Assert.Equal(CameraController.AnimationStates.ZoomedInPoseta, CameraController.instance.AnimationState);
+            Assert.Equal(CameraController.AnimationStates.ZoomedInPosetaBrideMaid, CameraController.instance.AnimationState);
             Assert.True(CameraController.instance.isAnimating);
             s.Run("tap Canvas/Zoom/Buttons/Out");
             s.Run("wait 1");
