@@ -57,27 +57,27 @@ public class DataManager : MonoBehaviour
 		{
 			CreateFile(BrideDressupPath);
 		}
-		LoadFile(BrideDressupPath, 0);
+		LoadFile(BrideDressupPath, (int)CharIndex.Bride);
 		if (!File.Exists(BrideMakeupPath))
 		{
 			CreateFile(BrideMakeupPath);
 		}
-		LoadFile(BrideMakeupPath, 1);
+		LoadFile(BrideMakeupPath, (int)CharIndex.Mireasa);
 		if (!File.Exists(NailsPath))
 		{
 			CreateFile(NailsPath);
 		}
-		LoadFile(NailsPath, 2);
+		LoadFile(NailsPath, (int)CharIndex.Nails);
 		if (!File.Exists(Pers2Path))
 		{
 			CreateFile(Pers2Path);
 		}
-		LoadFile(Pers2Path, 3);
+		LoadFile(Pers2Path, (int)CharIndex.Pers2);
 		if (!File.Exists(GroomPath))
 		{
 			CreateFile(GroomPath);
 		}
-		LoadFile(GroomPath, 4);
+		LoadFile(GroomPath, (int)CharIndex.Miri);
 		if (!File.Exists(RingPath))
 		{
 			CreateFile(RingPath);
@@ -101,19 +101,19 @@ public class DataManager : MonoBehaviour
 		AlbumPaths = new List<string>();
 		
 		CreateFile(BrideDressupPath);
-		LoadFile(BrideDressupPath, 0);
+		LoadFile(BrideDressupPath, (int)CharIndex.Bride);
 		
 		CreateFile(BrideMakeupPath);
-		LoadFile(BrideMakeupPath, 1);
+		LoadFile(BrideMakeupPath, (int)CharIndex.Mireasa);
 		 
 		CreateFile(NailsPath);
-		LoadFile(NailsPath, 2);
+		LoadFile(NailsPath, (int)CharIndex.Nails);
 
 		CreateFile(Pers2Path);
-		LoadFile(Pers2Path, 3);
+		LoadFile(Pers2Path, (int)CharIndex.Pers2);
 		 
 		CreateFile(GroomPath);
-		LoadFile(GroomPath, 4);
+		LoadFile(GroomPath, (int)CharIndex.Miri);
 		 
 		CreateFile(RingPath);
 		LoadFile(RingPath);
@@ -361,11 +361,11 @@ public class DataManager : MonoBehaviour
 	}
 	void SaveAllFiles()
 	{
-		SaveFile(BrideDressupPath, 0);
-		SaveFile(BrideMakeupPath, 1);
-		SaveFile(NailsPath, 2);
-		SaveFile(Pers2Path, 3);
-		SaveFile(GroomPath, 4);
+		SaveFile(BrideDressupPath, (int)CharIndex.Bride);
+		SaveFile(BrideMakeupPath, (int)CharIndex.Mireasa);
+		SaveFile(NailsPath, (int)CharIndex.Nails);
+		SaveFile(Pers2Path, (int)CharIndex.Pers2);
+		SaveFile(GroomPath, (int)CharIndex.Miri);
 		SaveFile(RingPath);
 		SaveFile(SettingsPath);
 		SaveFile(ScreenShootPath);

@@ -34,17 +34,17 @@ public class DressupManager : MonoBehaviour
         // edits. Any other index leaves DressupIndex at 0.
         if (SceneManager.GetActiveScene().buildIndex == 2)
         {
-            DressupIndex = 0;
+            DressupIndex = (int)CharIndex.Bride;
 
         }
         else if (SceneManager.GetActiveScene().buildIndex == 3)
         {
-            DressupIndex = 4;
+            DressupIndex = (int)CharIndex.Miri;
 
         }
         else if (SceneManager.GetActiveScene().buildIndex == 4)
         {
-            DressupIndex = 3;
+            DressupIndex = (int)CharIndex.Pers2;
 
         }
         LocalSave = new List<int>();
@@ -225,9 +225,9 @@ public class DressupManager : MonoBehaviour
             decal = 0;
             isMakeupLoaded = true;
             string destination = Application.persistentDataPath + "/Makeup";
-            // Makeup slots are read directly from DataManager.instance.Data[1], not from
-            // LocalSave, so Reset and Shuffle do not touch them.
-            for (int i = 0; i < DataManager.instance.Data[1].Length; i++)
+            // Makeup slots are read directly from DataManager.instance.Data[CharIndex.Mireasa], not
+            // from LocalSave, so Reset and Shuffle do not touch them.
+            for (int i = 0; i < DataManager.instance.Data[(int)CharIndex.Mireasa].Length; i++)
             {
                 decal += MakeupData.Decals[i];
 
@@ -235,7 +235,7 @@ public class DressupManager : MonoBehaviour
                 if (i == 0 || i == 1 || i == 2)
                 {
 
-                    if (DataManager.instance.Data[1][i] == -1)
+                    if (DataManager.instance.Data[(int)CharIndex.Mireasa][i] == -1)
                     {
                         if (MakeupData.Defaults[i] == 1)
                         {
@@ -253,7 +253,7 @@ public class DressupManager : MonoBehaviour
                     {
 
                         StaticImages[i].gameObject.SetActive(true);
-                        StaticImages[i].sprite = Resources.Load<Sprite>(DressupData.AdditionalImages[decal + DataManager.instance.Data[1][i]]);
+                        StaticImages[i].sprite = Resources.Load<Sprite>(DressupData.AdditionalImages[decal + DataManager.instance.Data[(int)CharIndex.Mireasa][i]]);
                     }
                 }
 
@@ -277,7 +277,7 @@ public class DressupManager : MonoBehaviour
                     }
                     else
                     {
-                        if (DataManager.instance.Data[1][i] == -1)
+                        if (DataManager.instance.Data[(int)CharIndex.Mireasa][i] == -1)
                         {
                             if (MakeupData.Defaults[i] == 1)
                             {
@@ -309,7 +309,7 @@ public class DressupManager : MonoBehaviour
             int decal = 0;
             isMakeupLoaded = true;
             string destination = Application.persistentDataPath + "/Makeup";
-            for (int i = 0; i < DataManager.instance.Data[1].Length; i++)
+            for (int i = 0; i < DataManager.instance.Data[(int)CharIndex.Mireasa].Length; i++)
             {
                 decal += MakeupData.Decals[i];
 
@@ -318,7 +318,7 @@ public class DressupManager : MonoBehaviour
                 if (i == 0 || i == 1 || i == 2)
                 {
 
-                    if (DataManager.instance.Data[1][i] == -1)
+                    if (DataManager.instance.Data[(int)CharIndex.Mireasa][i] == -1)
                     {
                         if (MakeupData.Defaults[i] == 1)
                         {
@@ -334,7 +334,7 @@ public class DressupManager : MonoBehaviour
                     {
 
                         StaticImages[i].gameObject.SetActive(true);
-                        StaticImages[i].sprite = Resources.Load<Sprite>(DressupData.AdditionalImages[decal + DataManager.instance.Data[1][i]]);
+                        StaticImages[i].sprite = Resources.Load<Sprite>(DressupData.AdditionalImages[decal + DataManager.instance.Data[(int)CharIndex.Mireasa][i]]);
                     }
                 }
 

@@ -24,13 +24,13 @@ public class MakeupManager : MonoBehaviour
     public _data_new_string MakeupData;
     public _data_new_string DressupData;
     /// <summary>
-    /// One entry per makeup category, copied from DataManager.Data[1]; -1 means no item chosen,
-    /// otherwise the item's offset within its category.
+    /// One entry per makeup category, copied from DataManager.Data[CharIndex.Mireasa]; -1 means no
+    /// item chosen, otherwise the item's offset within its category.
     /// </summary>
     public List<int> LocalSaveMakeup;
     /// <summary>
-    /// One entry per dressup category, copied from DataManager.Data[0], with the same -1 rule as
-    /// the makeup list.
+    /// One entry per dressup category, copied from DataManager.Data[CharIndex.Bride], with the same
+    /// -1 rule as the makeup list.
     /// </summary>
     public List<int> LocalSaveDressup;
     /// <summary>
@@ -57,14 +57,14 @@ public class MakeupManager : MonoBehaviour
 
         // The lists are copies, so choices stay local until SaveScene writes them back.
         LocalSaveMakeup = new List<int>();
-        for (int i = 0; i < DataManager.instance.Data[1].Length; i++)
+        for (int i = 0; i < DataManager.instance.Data[(int)CharIndex.Mireasa].Length; i++)
         {
-            LocalSaveMakeup.Add(DataManager.instance.Data[1][i]);
+            LocalSaveMakeup.Add(DataManager.instance.Data[(int)CharIndex.Mireasa][i]);
         }
         LocalSaveDressup = new List<int>();
-        for (int i = 0; i < DataManager.instance.Data[0].Length; i++)
+        for (int i = 0; i < DataManager.instance.Data[(int)CharIndex.Bride].Length; i++)
         {
-            LocalSaveDressup.Add(DataManager.instance.Data[0][i]);
+            LocalSaveDressup.Add(DataManager.instance.Data[(int)CharIndex.Bride][i]);
         }
     }
 
@@ -75,23 +75,23 @@ public class MakeupManager : MonoBehaviour
 
     public void SaveScene()
     {
-        for (int i = 0; i < DataManager.instance.Data[1].Length; i++)
+        for (int i = 0; i < DataManager.instance.Data[(int)CharIndex.Mireasa].Length; i++)
         {
             // Drawn categories store -1 in saved data because their look is kept in the
             // MakeupN.png file, not as an item index.
             if (MainBtnController.instance.MainButtons[i].DragParent != null)
             {
-                DataManager.instance.Data[1][i] = -1;
+                DataManager.instance.Data[(int)CharIndex.Mireasa][i] = -1;
             }
             else
             {
-                DataManager.instance.Data[1][i] = LocalSaveMakeup[i];
+                DataManager.instance.Data[(int)CharIndex.Mireasa][i] = LocalSaveMakeup[i];
             }
         }
 
-        for (int i = 0; i < DataManager.instance.Data[0].Length; i++)
+        for (int i = 0; i < DataManager.instance.Data[(int)CharIndex.Bride].Length; i++)
         {
-            DataManager.instance.Data[0][i] = LocalSaveDressup[i];
+            DataManager.instance.Data[(int)CharIndex.Bride][i] = LocalSaveDressup[i];
         }
 
         for (int i = 0; i < DrawTextures.Count; i++)

@@ -45,10 +45,10 @@ public class NailManager : MonoBehaviour {
 
 		LocalSave = new List<int> ();
 
-		// LocalSave is a separate list filled from DataManager Data[2], so changes to it do not
-		// write back into that array.
-		for (int i = 0; i < DataManager.instance.Data [2].Length; i++) {
-			LocalSave.Add (DataManager.instance.Data [2] [i]);
+		// LocalSave is a separate list filled from DataManager Data[CharIndex.Nails], so changes to it
+		// do not write back into that array.
+		for (int i = 0; i < DataManager.instance.Data [(int)CharIndex.Nails].Length; i++) {
+			LocalSave.Add (DataManager.instance.Data [(int)CharIndex.Nails] [i]);
 		}
 
 		Reset.onClick.AddListener (delegate () {
@@ -84,22 +84,22 @@ public class NailManager : MonoBehaviour {
 
 		// Suport
 		int counter = 0;
-		for (int i = 0; i < DataManager.instance.Data [0].Length; i++) {
+		for (int i = 0; i < DataManager.instance.Data [(int)CharIndex.Bride].Length; i++) {
 			// counter is added to before it is used, so entry i starts at the sum of Decals[0..i].
 			// For example, with Decals {0,3,4} entry 0 starts at 0, and entry 1 starts at 3.
 			counter += DressupData.Decals [i];
 			if (DressupStatic [i] != null) {
-				if (DataManager.instance.Data [0] [i] == -1) {
+				if (DataManager.instance.Data [(int)CharIndex.Bride] [i] == -1) {
 					if (DressupData.Defaults [i] == 1) {
 						DressupStatic [i].gameObject.SetActive (true);
 						// With no saved choice, the default is the last image of the group:
 						// counter + Decals[i+1] - 1. Decals must therefore hold one more entry
-						// than Data[0]. With Decals {0,3,4} and i = 0 this is 0 + 3 - 1 = 2.
+						// than Data[CharIndex.Bride]. With Decals {0,3,4} and i = 0 this is 0 + 3 - 1 = 2.
 						DressupStatic [i].sprite = Resources.Load<Sprite> (MakeupData.AdditionalImages [counter + DressupData.Decals [i + 1] - 1]);
 					}
 				} else {
 					DressupStatic [i].gameObject.SetActive (true);
-					DressupStatic [i].sprite = Resources.Load<Sprite> (MakeupData.AdditionalImages [counter + DataManager.instance.Data [0][i]]);
+					DressupStatic [i].sprite = Resources.Load<Sprite> (MakeupData.AdditionalImages [counter + DataManager.instance.Data [(int)CharIndex.Bride][i]]);
 				}
 			}
 		}
@@ -107,7 +107,7 @@ public class NailManager : MonoBehaviour {
 		//Modificabile
 		counter = 0;
 		string path = Application.persistentDataPath + "/Makeup";
-		for (int i = 0; i < DataManager.instance.Data [1].Length; i ++) {
+		for (int i = 0; i < DataManager.instance.Data [(int)CharIndex.Mireasa].Length; i ++) {
 			counter += MakeupData.Decals [i];
 			// Entries 0 to 2 are chosen from resources; every other make-up layer is shown only if
 			// a drawn PNG for it was saved.
@@ -123,14 +123,14 @@ public class NailManager : MonoBehaviour {
 					MakeupStatic [i].gameObject.SetActive (true);
 				}
 			} else {
-				if (DataManager.instance.Data [1] [i] == -1) {
+				if (DataManager.instance.Data [(int)CharIndex.Mireasa] [i] == -1) {
 					if (MakeupData.Defaults [i] == 1) {
 						MakeupStatic [i].gameObject.SetActive (true);
 						MakeupStatic [i].sprite = Resources.Load<Sprite> (MakeupData.ModifiableImages [counter + MakeupData.Decals [i+1] - 1]);
 					}
 				} else {
 					MakeupStatic [i].gameObject.SetActive (true);
-					MakeupStatic [i].sprite = Resources.Load<Sprite> (MakeupData.ModifiableImages [counter + DataManager.instance.Data [1][i]]);
+					MakeupStatic [i].sprite = Resources.Load<Sprite> (MakeupData.ModifiableImages [counter + DataManager.instance.Data [(int)CharIndex.Mireasa][i]]);
 				}
 			}
 		}
