@@ -243,13 +243,13 @@ public class DataManager : MonoBehaviour
 
 				StreamReader theReader = new StreamReader(path, System.Text.
 				Encoding.Default);
-				int Y = int.Parse(theReader.ReadLine());
+				int personalizedAds = int.Parse(theReader.ReadLine());
 				// Values other than 0 and 1 leave PersonalizedAds at its default false.
-				if (Y == 0)
+				if (personalizedAds == 0)
 				{
 					GameManager.instance.Settings.PersonalizedAds = false;
 				}
-				else if (Y == 1)
+				else if (personalizedAds == 1)
 				{
 					GameManager.instance.Settings.PersonalizedAds = true;
 				}

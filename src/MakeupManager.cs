@@ -442,7 +442,7 @@ public class MakeupManager : MonoBehaviour
     {
         Debug.Log("Verify for reset");
 
-        bool flag = false;
+        bool interactable = false;
 
         for (int i = 0; i < LocalSaveMakeup.Count; i++)
         {
@@ -450,7 +450,7 @@ public class MakeupManager : MonoBehaviour
             {
                 if (LocalSaveMakeup[i] != -1)
                 {
-                    flag = true;
+                    interactable = true;
 
                     break;
                 }
@@ -459,7 +459,7 @@ public class MakeupManager : MonoBehaviour
             {
                 if (DrawTextures[i] != null)
                 {
-                    flag = true;
+                    interactable = true;
 
                     break;
                 }
@@ -467,15 +467,15 @@ public class MakeupManager : MonoBehaviour
         }
 
         if (LocalSaveDressup[0] != -1)
-            flag = true;
+            interactable = true;
         else if(LocalSaveDressup[4] != -1)
-            flag = true;
+            interactable = true;
         else if(LocalSaveDressup[5] != -1)
-            flag = true;
+            interactable = true;
         else if(LocalSaveDressup[9] != -1)
-            flag = true;
+            interactable = true;
 
-        ResetBtn.interactable = flag;
+        ResetBtn.interactable = interactable;
     }
 
     public void ChangeSprite()

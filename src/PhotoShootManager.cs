@@ -201,10 +201,7 @@ public class PhotoShootManager : MonoBehaviour
             }
         }
 
-        int ColorSide = DataManager.instance.Ring.ColorIndex;
-        int ShapeSide = DataManager.instance.Ring.ShapeIndex;
-
-        int IndexA = ColorSide + 9 * ShapeSide;
+        int IndexA = DataManager.instance.Ring.ColorIndex + 9 * DataManager.instance.Ring.ShapeIndex;
 
         BrideRingImages[(int)RingPart.Base].sprite = Resources.Load<Sprite>(Ring.FrontSprites[IndexA]);
 
@@ -343,17 +340,17 @@ public class PhotoShootManager : MonoBehaviour
 
     public bool ToggleChar(int index)
     {
-        int iterator = 0;
+        int activeCount = 0;
         if (Mireasa.activeSelf)
-            iterator++;
+            activeCount++;
         if (Mire.activeSelf)
-            iterator++;
+            activeCount++;
         if (Pers2.activeSelf)
-            iterator++;
+            activeCount++;
 
         if (index == 0)
         {
-            if (iterator >= 1 && Mireasa.activeSelf == false || iterator != 1 && Mireasa.activeSelf == true)
+            if (activeCount >= 1 && Mireasa.activeSelf == false || activeCount != 1 && Mireasa.activeSelf == true)
             {
                 Mireasa.SetActive(!Mireasa.activeSelf);
             }
@@ -361,7 +358,7 @@ public class PhotoShootManager : MonoBehaviour
         }
         else if (index == 1)
         {
-            if (iterator >= 1 && Mire.activeSelf == false || iterator != 1 && Mire.activeSelf == true)
+            if (activeCount >= 1 && Mire.activeSelf == false || activeCount != 1 && Mire.activeSelf == true)
             {
                 Mire.SetActive(!Mire.activeSelf);
             }
@@ -369,7 +366,7 @@ public class PhotoShootManager : MonoBehaviour
         }
         else if (index == 2)
         {
-            if (iterator >= 1 && Pers2.activeSelf == false || iterator != 1 && Pers2.activeSelf == true)
+            if (activeCount >= 1 && Pers2.activeSelf == false || activeCount != 1 && Pers2.activeSelf == true)
             {
                 Pers2.SetActive(!Pers2.activeSelf);
             }
@@ -438,56 +435,56 @@ public class PhotoShootManager : MonoBehaviour
     public void VerifyForReset()
     {
         
-        bool Auxiliar = false;
+        bool interactable = false;
         for (int i = 0; i < DataManager.instance.Data[(int)CharIndex.Bride].Length; i++)
         {
             if (DataManager.instance.Data[(int)CharIndex.Bride][i] != -1)
             {
-                Auxiliar = true;
+                interactable = true;
                 break;
             }
         }
 
-        if (!Auxiliar)
+        if (!interactable)
         {
             var path = Application.persistentDataPath + "/Makeup";
             for (int i = 0; i < DataManager.instance.Data[(int)CharIndex.Mireasa].Length; i++)
             {
                 if (DataManager.instance.Data[(int)CharIndex.Mireasa][i] != -1)
                 {
-                    Auxiliar = true;
+                    interactable = true;
                     break;
                 }
 
                 if (File.Exists(path + i + ".png"))
                 {
-                    Auxiliar = true;
+                    interactable = true;
                     break;
                 }
             }
         }
 
-        if (!Auxiliar)
+        if (!interactable)
         {
             if (DataManager.instance.Ring.ColorIndex != 0)
             {
-                Auxiliar = true;
+                interactable = true;
             }
             if (DataManager.instance.Ring.ShapeIndex != 0)
             {
-                Auxiliar = true;
+                interactable = true;
             }
             if (DataManager.instance.Ring.BigStoneIndex != 0)
             {
-                Auxiliar = true;
+                interactable = true;
             }
             if (DataManager.instance.Ring.SmallStonesPositions.Count != 0)
             {
-                Auxiliar = true;
+                interactable = true;
             }
         }
 
-        if (!Auxiliar)
+        if (!interactable)
         {
             var path = Application.persistentDataPath + "/NailsLeft";
             var path2 = Application.persistentDataPath + "/NailsRight";
@@ -495,50 +492,50 @@ public class PhotoShootManager : MonoBehaviour
             {
                 if (File.Exists(path + i + ".png"))
                 {
-                    Auxiliar = true;
+                    interactable = true;
                     break;
                 }
                 if (File.Exists(path2 + i + ".png"))
                 {
-                    Auxiliar = true;
+                    interactable = true;
                     break;
                 }
             }
 
             if (DataManager.instance.Data[(int)CharIndex.Nails][(int)CustomizationType.NailStyle] != -1)
             {
-                Auxiliar = true;
+                interactable = true;
             }
             if (DataManager.instance.Data[(int)CharIndex.Nails][(int)CustomizationType.NailColor] != -1)
             {
-                Auxiliar = true;
+                interactable = true;
             }
         }
 
-        if (!Auxiliar)
+        if (!interactable)
         {
             for (int i = 0; i < DataManager.instance.Data[(int)CharIndex.Miri].Length; i++)
             {
                 if (DataManager.instance.Data[(int)CharIndex.Miri][i] != -1)
                 {
-                    Auxiliar = true;
+                    interactable = true;
                     break;
                 }
             }
         }
 
-        if (!Auxiliar)
+        if (!interactable)
         {
             for (int i = 0; i < DataManager.instance.Data[(int)CharIndex.Pers2].Length; i++)
             {
                 if (DataManager.instance.Data[(int)CharIndex.Pers2][i] != -1)
                 {
-                    Auxiliar = true;
+                    interactable = true;
                     break;
                 }
             }
         }
 
-        Reset.interactable = Auxiliar;
+        Reset.interactable = interactable;
     }
 }

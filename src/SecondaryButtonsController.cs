@@ -184,8 +184,8 @@ public class SecondaryButtonsController : MonoBehaviour {
             // the top. This relies on the content being child 1 of the ScrollRect's first child.
             SecondaryButtonsScrollRect.StopMovement();
 
-            Vector3 originalFrameSize = SecondaryButtonsScrollRect.transform.GetChild(0).GetChild(1).localPosition;
-            SecondaryButtonsScrollRect.transform.GetChild(0).GetChild(1).localPosition = new Vector3(originalFrameSize.x , 0, originalFrameSize.z);
+            Vector3 pos = SecondaryButtonsScrollRect.transform.GetChild(0).GetChild(1).localPosition;
+            SecondaryButtonsScrollRect.transform.GetChild(0).GetChild(1).localPosition = new Vector3(pos.x , 0, pos.z);
 
         }
 
