@@ -54,7 +54,7 @@ public class ButtonsDetails : MonoBehaviour
         // The makeup remover works only on painted categories, so it is greyed out on the others.
         if (DemachiantScript.instance != null)
         {
-            DemachiantScript.instance.VerifyForDemachinat();
+            DemachiantScript.instance.VerifyForDemachiant();
         }
     }
 }

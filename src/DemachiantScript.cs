@@ -64,7 +64,7 @@ public class DemachiantScript : MonoBehaviour,IPointerDownHandler
     /// Greys out the children when isOn is false or drag mode is off, and whitens them otherwise.
     /// Every child needs an Image.
     /// </summary>
-    public void VerifyForDemachinat(bool isOn = true)
+    public void VerifyForDemachiant(bool isOn = true)
     {
         if(!isOn)
         {

@@ -201,12 +201,12 @@ public class MainBtnDelegate : MonoBehaviour, IPointerDownHandler
         if(canWobble == false) return;
 
         canWobble = false;
-        Invoke("ToggleBool", 0.5f);
+        Invoke("EnableWobble", 0.5f);
         ButtonAnimator.Play(WobbleAnimName, 0, 0f);
         Debug.Log("play " + WobbleAnimName);
     }
 
-    void ToggleBool()
+    void EnableWobble()
     {
         canWobble = true;
     }

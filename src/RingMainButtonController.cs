@@ -16,7 +16,7 @@ public class RingMainButtonController : MonoBehaviour
     /// Highlights only the button matching MainIndex; the list is zero-based while MainIndex starts
     /// at 1.
     /// </summary>
-    public void ToggleMaiButtons()
+    public void ToggleMainButtons()
     {
         for (int i = 0; i < MainButtons.Count; i++)
         {

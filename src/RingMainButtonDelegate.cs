@@ -40,6 +40,6 @@ public class RingMainButtonDelegate : MonoBehaviour
             RingSecondaryControler.instance.Invoke("LoadSecondaryButtons", .5f);
             RingSecondaryControler.instance.Invoke("ToggleAnimation", .55f);
         }
-        RingMainButtonController.instance.ToggleMaiButtons();
+        RingMainButtonController.instance.ToggleMainButtons();
     }
 }
