@@ -120,8 +120,7 @@ public class ParticleManager : MonoBehaviour
                 return;
             }
 
-            Vector3 temp = new Vector3(this.transform.localPosition.x, this.transform.localPosition.y, this.transform.localScale.x);
-            AdditionalPositions[AdditionalPositions.Count-1].PositionScale.Add(temp);
+            AdditionalPositions[AdditionalPositions.Count-1].PositionScale.Add(new Vector3(this.transform.localPosition.x, this.transform.localPosition.y, this.transform.localScale.x));
         }
 
         if (Input.GetKeyDown(KeyCode.Backspace))

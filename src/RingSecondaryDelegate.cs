@@ -114,8 +114,7 @@ public class RingSecondaryDelegate : MonoBehaviour, IPointerDownHandler
             if (Input.GetMouseButton(0))
             {
                 RingSecondaryControler.instance.DummyPiatra.gameObject.SetActive(true);
-                Vector3 v3 = new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, Camera.main.ScreenToWorldPoint(Input.mousePosition).y, 0);
-                RingSecondaryControler.instance.DummyPiatra.position = v3;
+                RingSecondaryControler.instance.DummyPiatra.position = new Vector3(Camera.main.ScreenToWorldPoint(Input.mousePosition).x, Camera.main.ScreenToWorldPoint(Input.mousePosition).y, 0);
             }
             if (Input.GetMouseButtonUp(0))
             {

@@ -86,18 +86,17 @@ public class SecondaryBtnDelegate : MonoBehaviour, IPointerDownHandler
                 }
                 var localSaveDressUp = MakeupManager.instance.LocalSaveDressup;
                 var currentCategoryIndex = ButtonsDetails.instance.CurrentCategoryIndex;
-                var buttonIndex = ButtonIndex;
 
                 // Tapping the item already selected clears the category to -1; tapping a different
                 // item selects it.
-                if (localSaveDressUp[currentCategoryIndex] == buttonIndex)
+                if (localSaveDressUp[currentCategoryIndex] == ButtonIndex)
                 {
                     localSaveDressUp[currentCategoryIndex] = -1;
                 }
                 else
                 {
                     AudioManager.instance.PlayClip("extras2");
-                    localSaveDressUp[currentCategoryIndex] = buttonIndex;
+                    localSaveDressUp[currentCategoryIndex] = ButtonIndex;
                 }
 
                 MakeupManager.instance.ChangeSprite();
@@ -123,9 +122,8 @@ public class SecondaryBtnDelegate : MonoBehaviour, IPointerDownHandler
                 }
                 var localSaveMakeUp = MakeupManager.instance.LocalSaveMakeup;
                 var currentCategoryIndex = ButtonsDetails.instance.CurrentCategoryIndex;
-                var buttonIndex = ButtonIndex;
 
-                if (localSaveMakeUp[currentCategoryIndex] == buttonIndex)
+                if (localSaveMakeUp[currentCategoryIndex] == ButtonIndex)
                 {
                     // In drag mode a second tap keeps the item selected, so the drag sprite and
                     // canDrag stay valid.
@@ -137,7 +135,7 @@ public class SecondaryBtnDelegate : MonoBehaviour, IPointerDownHandler
                 else
                 {
                     AudioManager.instance.PlayClip("extras2");
-                    localSaveMakeUp[currentCategoryIndex] = buttonIndex;
+                    localSaveMakeUp[currentCategoryIndex] = ButtonIndex;
 
                     if (ButtonsDetails.instance.isDrag)
                     {
@@ -145,7 +143,7 @@ public class SecondaryBtnDelegate : MonoBehaviour, IPointerDownHandler
 
                         // Sprite paths are stored row by row, CategoryNo entries per category. For
                         // example, with CategoryNo 12, category 2 and button 3 give index 27.
-                        var imgIndex = currentCategoryIndex * ButtonsDetails.instance.SceneData.CategoryNo + buttonIndex;
+                        var imgIndex = currentCategoryIndex * ButtonsDetails.instance.SceneData.CategoryNo + ButtonIndex;
 
                         // An empty path leaves the drag sprite as it was instead of loading a
                         // missing resource.
@@ -154,7 +152,7 @@ public class SecondaryBtnDelegate : MonoBehaviour, IPointerDownHandler
                             MainBtnController.instance.MainButtons[currentCategoryIndex].ChangeDragObjectSprite(Resources.Load<Sprite>(ButtonsDetails.instance.SceneData.MainButtonImages[imgIndex]));
                         }
 
-                        // This branch has just stored buttonIndex, so canDrag is false only when
+                        // This branch has just stored ButtonIndex, so canDrag is false only when
                         // ButtonIndex is -1.
                         ButtonsDetails.instance.canDrag = !(localSaveMakeUp[currentCategoryIndex] == -1);
                         MakeupManager.instance.PrepareMakeupForDraw();
@@ -194,10 +192,9 @@ public class SecondaryBtnDelegate : MonoBehaviour, IPointerDownHandler
             }
 
             var currentCategoryIndex = ButtonsDetails.instance.CurrentCategoryIndex;
-            var buttonIndex = ButtonIndex;
 
-            NailManager.instance.LocalSave[currentCategoryIndex] = buttonIndex;
-            var imgIndex = currentCategoryIndex * ButtonsDetails.instance.SceneData.CategoryNo + buttonIndex;
+            NailManager.instance.LocalSave[currentCategoryIndex] = ButtonIndex;
+            var imgIndex = currentCategoryIndex * ButtonsDetails.instance.SceneData.CategoryNo + ButtonIndex;
             if (ButtonsDetails.instance.SceneData.MainButtonImages[imgIndex] != string.Empty)
             {
                 // The second sprite comes 24 entries later in MainButtonImages, so that list must
@@ -207,7 +204,7 @@ public class SecondaryBtnDelegate : MonoBehaviour, IPointerDownHandler
 
             ButtonsDetails.instance.canDrag = !(NailManager.instance.LocalSave[currentCategoryIndex] == -1);
             NailManager.instance.PrepareNailForDraw();
-            ButtonsDetails.instance.CurrentItemIndex = buttonIndex;
+            ButtonsDetails.instance.CurrentItemIndex = ButtonIndex;
 
             if (ButtonsDetails.instance.canDrag)
                 MainBtnController.instance.MainButtons[ButtonsDetails.instance.CurrentCategoryIndex].WobbleAnimation();
