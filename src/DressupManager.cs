@@ -298,7 +298,7 @@ public class DressupManager : MonoBehaviour
         // after the loaded sprites have had a frame to show.
         isLoading = false;
         yield return new WaitForEndOfFrame();
-        TranzitieScript.instance.TurnOffClasscOnSceneLoad();
+        TranzitieScript.instance.TurnOffClassicOnSceneLoad();
     }
 
     void LoadScene()

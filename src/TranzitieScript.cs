@@ -76,7 +76,7 @@ public class TranzitieScript : MonoBehaviour
             // Scene 2 leaves the overlay on; elsewhere it closes after half a second.
             if (SceneManager.GetActiveScene().buildIndex != 2)
             {
-                Invoke("TurnOffClasscOnSceneLoad", 0.5f);
+                Invoke("TurnOffClassicOnSceneLoad", 0.5f);
             }
         }
         else
@@ -199,7 +199,7 @@ public class TranzitieScript : MonoBehaviour
         GR.enabled = true;
     }
 
-    public void TurnOffClasscOnSceneLoad()
+    public void TurnOffClassicOnSceneLoad()
     {
         if(ClassicTranzitionIsOn==false)
         {
